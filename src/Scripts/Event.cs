@@ -1,0 +1,10 @@
+using System;
+using UnityEngine.Events;
+
+namespace Solitaire
+{
+    [Serializable]
+    public class Event : UnityEvent<object>
+    {
+    }
+}
