@@ -31,7 +31,7 @@ namespace Solitaire
         {
             transform.localScale = Vector3.one;
 
-            if (CurrentCurrency.Type == CurrencyTypes.Coin)
+            if (CurrentCurrency.Type == CurrencyTypes.Coins)
             {
                 AudioController.Instance.PlaySound(AudioKey.CoinMove);
             }

@@ -18,7 +18,7 @@ namespace Solitaire
         ResourcesType19, ResourcesType20, EnumCount
     }
 
-    public enum InventoryItemType { Blank, Head, Neck, Body, Legs, LeftArm, RightArm }
+    public enum InventoryItemType { Blank, Head, Neck, Body, Legs, LeftArm, RightArm, All }
 
     public enum TrophiesTypes { Blank, TrophiesType1, TrophiesType2, TrophiesType3, TrophiesType4, TrophiesType5, TrophiesType6, TrophiesType7, TrophiesType8, TrophiesType9, TrophiesType10, TrophiesType11, TrophiesType12, EnumCount }
     public enum DialogAnimations { Blank, Character1Show, Character1Hide, Character2Show, Character2Hide, Character3Show, Character3Hide, Character4Show, Character4Hide, Character5Show, Character5Hide, Character6Show, Character6Hide, EnumCount }
@@ -33,5 +33,5 @@ namespace Solitaire
     public delegate void DoubleDelegate();
     public delegate void ObjectDelegate();
 
-    public enum DelegatesTypes { Void, Bool, Int, String, Float, Double, Object }
+    public enum DelegatesTypes { Empty, Void, Bool, Int, String, Float, Double, Object }
 }

@@ -57,7 +57,7 @@ namespace Solitaire
         #endregion
 
         #region Main methods
-        public bool Achieved(int parameter, int extraParameter)
+        public bool Achieved(int parameter, int extraParameter = 0)
         {
             return parameter >= Parameter && extraParameter >= ExtraParameter;
         }

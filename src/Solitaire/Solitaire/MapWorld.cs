@@ -52,7 +52,7 @@ namespace Solitaire
 
             for (int i = 0; i < worldObjective.Objectives.Count; i++)
             {
-                if (worldObjective.Objectives[i].Type == ObjectiveTypes.PassTheWorld)
+                if (worldObjective.Objectives[i].Type == ObjectiveTypes.CollectStars)
                 {
                     if (worldObjective.Objectives[i].Achieved(worldData.StarsCollectedCount, 0))
                         completedOBjectivesCount++;

@@ -78,6 +78,11 @@ namespace Solitaire
             return true;
         }
 
+        public bool IsAvailable()
+        {
+            return ProfilesController.Instance.CurrentProfile.MaximumAvailableLevel >= LevelIdToAvailable && ProfilesController.Instance.CurrentProfile.GetTutorialPagesOnMapStatesWithId(Id) == null;
+        }
+
         public void AddDialogStep(DialogStep step)
         {
             DialogSteps.Add(step);

@@ -155,7 +155,7 @@ namespace Solitaire
             {
                 DialogText.text = Localizator.GetText(step.TextKey);
             }
-            if(step.Animation != DialogAnimations.None)
+            if(step.Animation != DialogAnimations.Blank)
             {
                 Animator.Play(step.Animation.ToString());
             }

@@ -1,0 +1,81 @@
+using System.Collections.Generic;
+using System.Globalization;
+using System.Linq;
+using System.Text;
+using TMPro;
+using UnityEngine;
+using UnityEngine.UI;
+
+namespace Solitaire.Host
+{
+    // What the screen shows, and the paths that name its objects.
+    public static class HostScreen
+    {
+        public static string Path(GameObject go)
+        {
+            string name = Name(go, Children(go.transform.parent));
+            return go.transform.parent == null ? name : Path(go.transform.parent.gameObject) + "/" + name;
+        }
+        public static GameObject Find(string path)
+        {
+            GameObject found = null;
+            foreach (string part in path.Split('/'))
+            {
+                List<GameObject> level = Children(found == null ? null : found.transform);
+                found = level.FirstOrDefault(o => Name(o, level) == part);
+                if (found == null)
+                {
+                    return null;
+                }
+            }
+            return found;
+        }
+        // The root objects, or a parent's children
+        static List<GameObject> Children(Transform parent)
+        {
+            return parent == null ? Player.Objects.Where(o => o.transform.parent == null).ToList() : Enumerable.Range(0, parent.childCount).Select(i => parent.GetChild(i).gameObject).ToList();
+        }
+        static string Name(GameObject go, List<GameObject> siblings)
+        {
+            List<GameObject> same = siblings.Where(o => o.name == go.name).ToList();
+            return same.Count > 1 ? go.name + "[" + same.IndexOf(go) + "]" : go.name;
+        }
+        public static string Print()
+        {
+            StringBuilder sb = new StringBuilder();
+            foreach (GameObject go in Player.Objects.Where(o => o.activeInHierarchy))
+            {
+                string line = "";
+                TMP_Text text = go.GetComponent<TMP_Text>();
+                Sprite sprite = go.GetComponent<Image>() != null ? go.GetComponent<Image>().sprite : go.GetComponent<SpriteRenderer>() != null ? go.GetComponent<SpriteRenderer>().sprite : null;
+                GameplayCard card = go.GetComponent<GameplayCard>();
+                if (text != null)
+                {
+                    line += " \"" + text.text + "\"";
+                }
+                if (sprite != null)
+                {
+                    line += " [" + sprite.name + "]";
+                }
+                if (go.GetComponent<Toggle>() != null)
+                {
+                    line += go.GetComponent<Toggle>().isOn ? " on" : " off";
+                }
+                if (go.GetComponent<Slider>() != null)
+                {
+                    line += " =" + go.GetComponent<Slider>().value.ToString(CultureInfo.InvariantCulture);
+                }
+                if (card != null && card.MainElementsObject != null)
+                {
+                    line += System.Math.Abs(card.MainElementsObject.transform.localRotation.y) < 0.5f ? " face up" : " face down";
+                }
+                if (line != "" || go.GetComponent<Button>() != null)
+                {
+                    Vector3 p = go.transform.position;
+                    sb.AppendLine(Path(go) + line + string.Format(CultureInfo.InvariantCulture, " @({0:0.##}, {1:0.##})", p.x, p.y));
+                }
+            }
+            return sb.ToString();
+        }
+    }
+}

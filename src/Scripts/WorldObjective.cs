@@ -1,0 +1,17 @@
+using System;
+using System.Collections.Generic;
+using UnityEngine;
+
+namespace Solitaire
+{
+    /// <summary>
+    /// The objectives of one world
+    /// </summary>
+    [Serializable]
+    public class WorldObjective
+    {
+        [SerializeField] private List<Objective> objectives = new List<Objective>();
+
+        public List<Objective> Objectives { get => objectives; set => objectives = value; }
+    }
+}
