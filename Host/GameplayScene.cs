@@ -18,9 +18,7 @@ namespace Solitaire.Host
         public static void Build()
         {
             GameplayPrefabs.Register();
-            GameObject camera = B.Object("Main Camera");
-            camera.AddComponent<Camera>();
-            camera.AddComponent<MainCameraController>();
+            BootScene.MainCamera();
             Transform cards = B.Object("Cards").transform;
             Transform ui = B.Object("Canvas").transform;
             GameplayController c = B.Add<GameplayController>("Gameplay Controller");
@@ -103,6 +101,7 @@ namespace Solitaire.Host
                 skill.ExtraEffectObject = B.Object("Extra Effect", skill.transform);
                 skill.Animator = skill.gameObject.AddComponent<Animator>();
                 skill.Animator.AddClip("Using", 0.5f, a => a.GetComponent<GameplaySkill>().Using());
+                skill.Animator.AddClip("Display", 0.5f, a => a.transform.localScale = Vector3.one);
                 c.Skills.Add(skill);
             }
             Transform icons = B.Object("Skills Effects", ui).transform;
@@ -139,7 +138,15 @@ namespace Solitaire.Host
                 coin.DefaultFinishMoveEvent = new UnityEvent();
                 c.CurrencyMovingObjects.Add(coin);
             }
-            c.BuyWildCardButtonObject = B.Button("Buy Wild Card Button", cards, c.RequestBuyWildCard).gameObject;
+            // The wild card shop lies among the cards: a sprite whose collider raises its events
+            ColliderEvenets shop = B.Sprite("Buy Wild Card Button", cards, "Textures/UI/Buy Wild Card").gameObject.AddComponent<ColliderEvenets>();
+            shop.gameObject.AddComponent<BoxCollider2D>();
+            shop.OnMouseDownEvent = new Event();
+            shop.OnMouseDownEvent.AddListener(_ => c.RequestBuyWildCard());
+            shop.OnMouseEnterEvent = new Event();
+            shop.OnMouseExitEvent = new Event();
+            shop.OnTriggerStay2DEvent = new Event();
+            c.BuyWildCardButtonObject = shop.gameObject;
             c.UIBlockerObject = GameplayPrefabs.Off(B.Image("UI Blocker", ui));
             c.UIEffectsBlockerObject = GameplayPrefabs.Off(B.Image("UI Effects Blocker", ui));
             c.SkillsEffectBlockerObject = GameplayPrefabs.Off(B.Image("Skills Effect Blocker", ui));
@@ -225,6 +232,10 @@ namespace Solitaire.Host
             Label(tutorial.SkipButtonObject.transform, "skip_txt");
             B.Button("Previous Button", tutorial.BackgroundImage.transform, tutorial.PreviousStep);
             tutorial.EndDialogEvent = new UnityEvent();
+            // Page 1 points at the cards that fit the first top card and lets them be taken while it shows; its end takes that back
+            c.AddActionToGameplayEvent(new List<object> { "Skills Effects Initialized", (VoidDelegate)(() => c.CardsOnThePlayingField.Where(card => tutorial.CurrentPage?.Id == 1 && card.IsActive && c.CanBeCollected(card)).ToList()
+                .ForEach(card => { c.SelectActiveCardsOnThePlayingFieldWithValue((int)card.Value); c.EnableFocrceClickToCardsOntThePlayingFieldWithValue((int)card.Value); })) });
+            tutorial.EndDialogEvent.AddListener(() => { c.CardsOnThePlayingField.ForEach(card => c.DeselectCardsOnThePlayingFieldWithValue((int)card.Value)); c.DisableForceClickToAllCadsOnThePlayingField(); });
             tutorial.DialogPages = new List<DialogPage>();
             for (int id = 1; Localizator.Text.ContainsKey("tutorial_" + id + "_step_1_txt"); id++)
             {
@@ -236,7 +247,7 @@ namespace Solitaire.Host
                 tutorial.DialogPages.Add(page);
             }
             ComicsController comics = B.Add<ComicsController>("Comics Controller");
-            comics.Parent = B.Object("Comics", ui);
+            comics.Parent = comics.gameObject;
             comics.ComicsSettings = new List<ComicsSettings>();
             comics.EndComicsEvent = new UnityEvent();
             comics.EndComicsEvent.AddListener(c.LoadLevel);

@@ -1,9 +1,11 @@
 using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
+using System.Reflection;
 using System.Text;
 using TMPro;
 using UnityEngine;
+using UnityEngine.EventSystems;
 using UnityEngine.UI;
 
 namespace Solitaire.Host
@@ -69,7 +71,8 @@ namespace Solitaire.Host
                 {
                     line += System.Math.Abs(card.MainElementsObject.transform.localRotation.y) < 0.5f ? " face up" : " face down";
                 }
-                if (line != "" || go.GetComponent<Button>() != null)
+                // also what can be clicked though it shows nothing: buttons, toggles, objects with OnMouseDown/OnMouseUp
+                if (line != "" || go.GetComponents<MonoBehaviour>().Any(m => m is IPointerClickHandler || new[] { "OnMouseDown", "OnMouseUp" }.Any(n => m.GetType().GetMethod(n, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic) != null)))
                 {
                     Vector3 p = go.transform.position;
                     sb.AppendLine(Path(go) + line + string.Format(CultureInfo.InvariantCulture, " @({0:0.##}, {1:0.##})", p.x, p.y));

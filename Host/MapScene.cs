@@ -71,7 +71,6 @@ namespace Solitaire.Host
             textState.Hover = new Color(1, 0.9f, 0.5f, 1);
             textState.Pressed = new Color(0.8f, 0.6f, 0.2f, 1);
             textState.Disable = new Color(0.5f, 0.5f, 0.5f, 1);
-            BootScene.Localized("Text", Build.Button("Profiles", map.transform, () => ProfilesController.Instance.ProfileButtons[0].transform.parent.gameObject.SetActive(true)).transform, "profiles_txt");
 
             OptionsController options = Build.Add<OptionsController>("Options");
             options.OptionsWindowObject = Build.Window("Options Window", options.transform);

@@ -7,7 +7,7 @@ namespace Solitaire.Tests
     // The level as the Host plays it: clicks on cards, buttons and windows of the Gameplay scene.
     public class GameplayTests : HostFixture
     {
-        private static GameplayController Game => GameplayController.Instance;
+        private static GameplayController Controller => GameplayController.Instance;
 
         // Opens a level for the current profile, with coins, collected wild cards and worn items it already has
         private static void Level(int world, int level, int coins = 0, int wildCards = 0, params int[] items)
@@ -30,15 +30,15 @@ namespace Solitaire.Tests
             Player.Run(2f);
         }
 
-        private static GameplayCard Top => Game.CardsInCollection.Last();
-        private static GameplayCard Fitting => Game.CardsOnThePlayingField.FirstOrDefault(card => card.IsActive && card.IsPlayable && Game.CanBeCollected(card));
+        private static GameplayCard Top => Controller.CardsInCollection.Last();
+        private static GameplayCard Fitting => Controller.CardsOnThePlayingField.FirstOrDefault(card => card.IsActive && card.IsPlayable && Controller.CanBeCollected(card));
 
         // Draws from the deck until a card on the field fits
         private static GameplayCard DrawToFitting()
         {
             while (Fitting == null)
             {
-                Take(Game.CardsInDeck.Last());
+                Take(Controller.CardsInDeck.Last());
             }
             return Fitting;
         }
@@ -46,45 +46,49 @@ namespace Solitaire.Tests
         private static bool Fits(CardValues a, CardValues b) => System.Math.Abs(a - b) == 1 || System.Math.Abs(a - b) == 12;
 
         [Fact]
-        public void LoadLevelDealsTheLevelAndKeepsItsStaticCards()
+        public void LoadLevelDealsTheLevelWithItsStaticCardsAndResources()
         {
-            Level(1, 12);
+            Level(2, 13);
 
-            Assert.Equal(Game.Level.CardsStates.Count, Game.CardsOnThePlayingField.Count);
-            Assert.Equal(Game.Level.CardsInDeckCount - 1, Game.CardsInDeck.Count);
-            Assert.Equal(Top.Value, Game.CurrentCardValue);
-            Assert.Equal("Level 12", Game.LevelText.text);
-            for (int i = 0; i < Game.Level.CardsStates.Count; i++)
+            Assert.Equal(Controller.Level.CardsStates.Count, Controller.CardsOnThePlayingField.Count);
+            Assert.Equal(Controller.Level.CardsInDeckCount - 1, Controller.CardsInDeck.Count);
+            Assert.Equal(Top.Value, Controller.CurrentCardValue);
+            Assert.Equal("Level 53", Controller.LevelText.text);
+            for (int i = 0; i < Controller.Level.CardsStates.Count; i++)
             {
-                GameplayCard card = Game.CardsOnThePlayingField[i];
-                Assert.Equal(Game.Level.CardsStates[i].Position, card.transform.localPosition);
+                GameplayCard card = Controller.CardsOnThePlayingField[i];
+                Assert.Equal(Controller.Level.CardsStates[i].Position, card.transform.localPosition);
                 Assert.Equal(card.IsActive, card.MainElementsObject.transform.localRotation == Quaternion.identity);
             }
-            // the static Spades King and Queen are on the field once, the one pack of the rest has neither
-            Assert.Single(Game.Cards, card => card.Suit == CardSuits.Spades && card.Value == CardValues.King);
-            Assert.Single(Game.Cards, card => card.Suit == CardSuits.Hearts && card.Value == CardValues.Queen);
+            // the static Diamonds King is on the field, the one pack dealt around it has none
+            Assert.Single(Controller.Cards, card => card.Suit == CardSuits.Diamonds && card.Value == CardValues.King);
+            Assert.Equal(2, Controller.CardsOnThePlayingField.Count(card => card.CurrencyMovingObject != null && card.Layer == 0));
+            Assert.Equal(CurrencyTypes.ResourcesType8, Controller.CurrencyPanels[1].Type);
+            Assert.Equal(CurrencyTypes.ResourcesType5, Controller.CurrencyPanels[2].Type);
+            Assert.True(Shown("Canvas/Resources Panels/Resource Panel[1]"));
+            Assert.False(Shown("Canvas/Resources Panels/Resource Panel[2]"));
         }
 
         [Fact]
         public void TakingACardMovesItToTheCollectionForFiveCoins()
         {
             Level(1, 1);
-            GameplayCard wrong = Game.CardsOnThePlayingField.FirstOrDefault(card => card.IsActive && !Game.CanBeCollected(card));
+            GameplayCard wrong = Controller.CardsOnThePlayingField.FirstOrDefault(card => card.IsActive && !Controller.CanBeCollected(card));
             if (wrong != null)
             {
                 Take(wrong);
-                Assert.Equal(1, Game.MisclickCount);
-                Assert.Contains(wrong, Game.CardsOnThePlayingField);
+                Assert.Equal(1, Controller.MisclickCount);
+                Assert.Contains(wrong, Controller.CardsOnThePlayingField);
             }
 
             GameplayCard card = DrawToFitting();
-            CardValues before = Game.CurrentCardValue;
+            CardValues before = Controller.CurrentCardValue;
             Take(card);
 
             Assert.Same(card, Top);
             Assert.True(Fits(before, card.Value));
             Assert.Equal("5", Text("Canvas/Coins Panel/Quantity"));
-            Assert.Equal(1, Game.ComboCollected);
+            Assert.Equal(1, Controller.ComboCollected);
             Assert.True(AudioController.Instance.AudioObjects.Find(o => o.Key == AudioKey.CardWithdrawal).Source.isPlaying);
         }
 
@@ -92,15 +96,15 @@ namespace Solitaire.Tests
         public void ClickingTheDeckTurnsItsLastCardAndEndsTheCombo()
         {
             Level(1, 1);
-            GameplayCard last = Game.CardsInDeck.Last();
-            int deck = Game.CardsInDeck.Count;
+            GameplayCard last = Controller.CardsInDeck.Last();
+            int deck = Controller.CardsInDeck.Count;
 
-            Take(Game.CardsInDeck[0]);
+            Take(Controller.CardsInDeck[0]);
 
             Assert.Same(last, Top);
-            Assert.Equal(last.Value, Game.CurrentCardValue);
-            Assert.Equal(deck - 1, Game.CardsInDeck.Count);
-            Assert.Equal(0, Game.ComboCollected);
+            Assert.Equal(last.Value, Controller.CurrentCardValue);
+            Assert.Equal(deck - 1, Controller.CardsInDeck.Count);
+            Assert.Equal(0, Controller.ComboCollected);
             Assert.Equal(Quaternion.identity, last.MainElementsObject.transform.localRotation);
         }
 
@@ -108,53 +112,53 @@ namespace Solitaire.Tests
         public void UndoTakesBackTheLastMoveOnce()
         {
             Level(1, 1);
-            CardValues value = Game.CurrentCardValue;
-            int deck = Game.CardsInDeck.Count;
-            Take(Game.CardsInDeck.Last());
+            CardValues value = Controller.CurrentCardValue;
+            int deck = Controller.CardsInDeck.Count;
+            Take(Controller.CardsInDeck.Last());
 
             Click("Canvas/Undo Button");
             Player.Run(1f);
 
-            Assert.Equal(deck, Game.CardsInDeck.Count);
-            Assert.Single(Game.CardsInCollection);
-            Assert.Equal(value, Game.CurrentCardValue);
-            Take(Game.CardsInDeck.Last());
+            Assert.Equal(deck, Controller.CardsInDeck.Count);
+            Assert.Single(Controller.CardsInCollection);
+            Assert.Equal(value, Controller.CurrentCardValue);
+            Take(Controller.CardsInDeck.Last());
             Click("Canvas/Undo Button");
-            Assert.Equal(deck - 1, Game.CardsInDeck.Count);
+            Assert.Equal(deck - 1, Controller.CardsInDeck.Count);
         }
 
         [Fact]
         public void CardEffectsApplyWhenTheirCardIsTaken()
         {
             Level(1, 4, wildCards: 2);
-            GameplayCard coins = Game.CardsOnThePlayingField.First(card => card.Effect != null && card.Effect.Effect == CardEffects.Coins);
-            GameplayCard dublicat = Game.CardsOnThePlayingField.First(card => card.Effect != null && card.Effect.Effect == CardEffects.Dublicat);
-            int field = Game.CardsOnThePlayingField.Count;
+            GameplayCard coins = Controller.CardsOnThePlayingField.First(card => card.Effect != null && card.Effect.Effect == CardEffects.Coins);
+            GameplayCard dublicat = Controller.CardsOnThePlayingField.First(card => card.Effect != null && card.Effect.Effect == CardEffects.Dublicat);
+            int field = Controller.CardsOnThePlayingField.Count;
 
             // a wild card fits anything; Coins brings 20 coins, Dublicat leaves its copy on the field
-            Take(Game.CardsInWildDeck.Last());
+            Take(Controller.CardsInWildDeck.Last());
             Take(coins);
             Assert.Same(coins, Top);
-            Assert.Equal(5 + 5 + 20, Game.GetCurrency(CurrencyTypes.Coins).Quantity);
-            Take(Game.CardsInWildDeck.Last());
+            Assert.Equal(5 + 5 + 20, Controller.GetCurrency(CurrencyTypes.Coins).Quantity);
+            Take(Controller.CardsInWildDeck.Last());
             Take(dublicat);
             Assert.Same(dublicat, Top);
-            Assert.Equal(field - 1, Game.CardsOnThePlayingField.Count);
-            Assert.Contains(Game.CardsOnThePlayingField, card => card.Suit == dublicat.Suit && card.Value == dublicat.Value);
+            Assert.Equal(field - 1, Controller.CardsOnThePlayingField.Count);
+            Assert.Contains(Controller.CardsOnThePlayingField, card => card.Suit == dublicat.Suit && card.Value == dublicat.Value);
         }
 
         [Fact]
         public void ABlockedCardIsFreedByTheUnblockCard()
         {
             Level(1, 5, wildCards: 2);
-            GameplayCard blocked = Game.CardsOnThePlayingField.First(card => card.Effect != null && card.Effect.Effect == CardEffects.Block);
+            GameplayCard blocked = Controller.CardsOnThePlayingField.First(card => card.Effect != null && card.Effect.Effect == CardEffects.Block);
 
-            Take(Game.CardsInWildDeck.Last());
+            Take(Controller.CardsInWildDeck.Last());
             Take(blocked);
-            Assert.Contains(blocked, Game.CardsOnThePlayingField);
-            Take(Game.CardsOnThePlayingField.First(card => card.Effect != null && card.Effect.Effect == CardEffects.Unblock));
+            Assert.Contains(blocked, Controller.CardsOnThePlayingField);
+            Take(Controller.CardsOnThePlayingField.First(card => card.Effect != null && card.Effect.Effect == CardEffects.Unblock));
             Assert.Null(blocked.Effect);
-            Take(Game.CardsInWildDeck.Last());
+            Take(Controller.CardsInWildDeck.Last());
             Take(blocked);
 
             Assert.Same(blocked, Top);
@@ -165,16 +169,16 @@ namespace Solitaire.Tests
         {
             Level(1, 14, wildCards: 1);
             Player.Run(36f);
-            GameplayCard card = Game.CardsOnThePlayingField.First(c => c.TempEffect != null);
+            GameplayCard card = Controller.CardsOnThePlayingField.First(c => c.TempEffect != null);
             string effect = "Temp Effect " + (int)card.TempEffect.Effect;
-            Assert.True(Game.GetEventWithName(effect + " Created").IsTriggered);
+            Assert.True(Controller.GetEventWithName(effect + " Created").IsTriggered);
 
-            Take(Game.CardsInWildDeck.Last());
+            Take(Controller.CardsInWildDeck.Last());
             Take(card);
 
             Assert.Same(card, Top);
             Assert.Null(card.TempEffect);
-            Assert.True(Game.GetEventWithName(effect + " Apply").IsTriggered);
+            Assert.True(Controller.GetEventWithName(effect + " Apply").IsTriggered);
         }
 
         [Fact]
@@ -183,28 +187,28 @@ namespace Solitaire.Tests
             Level(1, 1, wildCards: 2);
             WorldData world = Profile.GetWorldData(1);
 
-            Take(Game.CardsInWildDeck.Last());
-            Take(Game.CardsOnThePlayingField.First(card => card.IsActive));
-            Take(Game.CardsInWildDeck.Last());
+            Take(Controller.CardsInWildDeck.Last());
+            Take(Controller.CardsOnThePlayingField.First(card => card.IsActive));
+            Take(Controller.CardsInWildDeck.Last());
             Assert.True(Shown("Canvas/Combo"));
             Assert.Equal(1, world.DoneComboCount);
-            Take(Game.CardsOnThePlayingField.First(card => card.IsActive));
-            Assert.Equal(0.05f, Game.ComboFilledImage.fillAmount, 3);
-            Take(Game.CardsInDeck.Last());
+            Take(Controller.CardsOnThePlayingField.First(card => card.IsActive));
+            Assert.Equal(0.05f, Controller.ComboFilledImage.fillAmount, 3);
+            Take(Controller.CardsInDeck.Last());
             Player.Run(1.5f);
 
             Assert.Equal(1, world.DoneComboOfCount[4]);
-            Assert.Equal("1.1", Game.ComboMultiplierText.text);
+            Assert.Equal("1.1", Controller.ComboMultiplierText.text);
         }
 
         [Fact]
         public void WildCardsAreTakenKeptBoughtAndPlayed()
         {
             Level(1, 11, coins: 150);
-            GameplayCard wild = Game.CardsOnThePlayingField.Single(card => card.IsWildCard);
+            GameplayCard wild = Controller.CardsOnThePlayingField.Single(card => card.IsWildCard);
 
             Take(wild);
-            Assert.Contains(wild, Game.CardsInWildDeck);
+            Assert.Contains(wild, Controller.CardsInWildDeck);
             Assert.Single(Profile.CollectedWildCards);
             Assert.Equal(1, Profile.GetCollectedWildCardsInLevelsCount(1, 11));
 
@@ -213,14 +217,14 @@ namespace Solitaire.Tests
             Click("Canvas/Confirm Window/Confirm Button");
             Player.Run(1f);
             Assert.Equal(50, Profile.GetCurrency(CurrencyTypes.Coins).Quantity);
-            Assert.Equal(2, Game.CardsInWildDeck.Count);
+            Assert.Equal(2, Controller.CardsInWildDeck.Count);
             Click("Cards/Buy Wild Card Button");
             Click("Canvas/Confirm Window/Confirm Button");
             Assert.True(Shown("Canvas/No Currency Window"));
             Click("Canvas/No Currency Window/OK Button");
 
-            Take(Game.CardsInWildDeck.Last());
-            Assert.Equal(CardValues.Joker, Game.CurrentCardValue);
+            Take(Controller.CardsInWildDeck.Last());
+            Assert.Equal(CardValues.Joker, Controller.CurrentCardValue);
             Assert.Single(Profile.CollectedWildCards);
         }
 
@@ -230,8 +234,9 @@ namespace Solitaire.Tests
             // item 1 gives the skill that turns the top card into one that fits, item 2 the deck counter
             Level(1, 1, 0, 0, 1, 2);
             Assert.True(Shown("Canvas/Card Counter"));
-            Assert.Equal(Game.CardsInDeck.Count.ToString(), Text("Canvas/Card Counter/Cards Counter Text"));
+            Assert.Equal(Controller.CardsInDeck.Count.ToString(), Text("Canvas/Card Counter/Cards Counter Text"));
 
+            Assert.Equal(Vector3.one, Find("Canvas/Skills/Skill[0]").transform.localScale);
             Click("Canvas/Skills/Skill[0]");
             Player.Run(1f);
 
@@ -244,38 +249,38 @@ namespace Solitaire.Tests
         public void FinishingALevelGivesStarsCoinsAndTheNextLevel()
         {
             Level(1, 1);
-            for (int i = 0; i < 60 && !Game.FinishWindowObject.activeSelf; i++)
+            for (int i = 0; i < 60 && !Controller.FinishWindowObject.activeSelf; i++)
             {
                 if (Shown("Canvas/Complete Level Button"))
                 {
                     Click("Canvas/Complete Level Button");
                 }
-                else if (Fitting != null || Game.CardsInDeck.Count > 0)
+                else if (Fitting != null || Controller.CardsInDeck.Count > 0)
                 {
-                    Take(Fitting ?? Game.CardsInDeck.Last());
+                    Take(Fitting ?? Controller.CardsInDeck.Last());
                 }
                 Player.Run(1f);
             }
-            int left = Game.CardsOnThePlayingField.Count;
+            int left = Controller.CardsOnThePlayingField.Count;
             int stars = left == 0 ? 3 : left <= 2 ? 2 : left <= 4 ? 1 : 0;
             Player.Run(3f);
 
-            Assert.Equal(stars, Game.StarsObjects.Count(star => star.activeSelf));
+            Assert.Equal(stars, Controller.StarsObjects.Count(star => star.activeSelf));
             Assert.Equal(stars, Profile.GetLevelData(1, 1).StarsCount);
             Assert.Equal(Text("Canvas/Finish Window/Earned Text"), Profile.GetCurrency(CurrencyTypes.Coins).Quantity.ToString());
             Assert.Equal("Level 1", Text("Canvas/Finish Window/Head Text"));
             Assert.Equal(2, Profile.MaximumAvailableLevel);
 
             Click("Canvas/Finish Window/Next Level Button");
-            Assert.Equal("Level 2", Game.LevelText.text);
+            Assert.Equal("Level 2", Controller.LevelText.text);
         }
 
         [Fact]
         public void RestartConfirmedReloadsTheLevel()
         {
             Level(1, 1);
-            GameplayController before = Game;
-            Take(Game.CardsInDeck.Last());
+            GameplayController before = Controller;
+            Take(Controller.CardsInDeck.Last());
 
             Click("Canvas/Pause Button");
             Click("Canvas/Pause Window/Restart Button");
@@ -283,9 +288,9 @@ namespace Solitaire.Tests
             Click("Canvas/Confirm Window/Confirm Button");
             Player.Run(3f);
 
-            Assert.NotSame(before, Game);
+            Assert.NotSame(before, Controller);
             Assert.Equal(1, Profile.CurrentLevel);
-            Assert.Single(Game.CardsInCollection);
+            Assert.Single(Controller.CardsInCollection);
         }
 
         [Fact]
@@ -298,8 +303,8 @@ namespace Solitaire.Tests
             bool fullScreen = Screen.fullScreen;
 
             Click("Canvas/Pause Button");
-            Take(Game.CardsInDeck.Last());
-            Assert.Single(Game.CardsInCollection);
+            Take(Controller.CardsInDeck.Last());
+            Assert.Single(Controller.CardsInCollection);
 
             Click("Canvas/Pause Window/Shirt[2]");
             Click("Canvas/Pause Window/Suit[1]");
@@ -344,12 +349,12 @@ namespace Solitaire.Tests
         {
             Profile.GetWorldData(1).ItemsFoundCount = 1;
             Level(1, 15, wildCards: 3);
-            GameplayCard card = Game.CardsOnThePlayingField.Single(c => c.CurrentGameplayItem != null);
+            GameplayCard card = Controller.CardsOnThePlayingField.Single(c => c.CurrentGameplayItem != null);
             Assert.Equal(2, card.TopLyingCards.Count);
 
             foreach (GameplayCard top in card.TopLyingCards.ToList().Append(card))
             {
-                Take(Game.CardsInWildDeck.Last());
+                Take(Controller.CardsInWildDeck.Last());
                 Take(top);
             }
 
@@ -364,18 +369,26 @@ namespace Solitaire.Tests
         [Fact]
         public void ALevelWithATutorialPageShowsItsStepsFirst()
         {
-            Level(1, 2);
+            // item 14 turns the first top card into one that fits a card on the field
+            Level(1, 2, 0, 0, 14);
             Assert.True(Shown("Canvas/Tutorial Controller/Dialog Background"));
             Assert.Equal(Localizator.GetText("tutorial_1_step_1_txt"), Text("Canvas/Tutorial Controller/Dialog Background/Dialog Text"));
             Click("Canvas/Tutorial Controller/Dialog Background");
             Assert.Equal(Localizator.GetText("tutorial_1_step_2_txt"), Text("Canvas/Tutorial Controller/Dialog Background/Dialog Text"));
-            Take(Game.CardsInDeck.Last());
-            Assert.Single(Game.CardsInCollection);
+            Take(Controller.CardsInDeck.Last());
+            Assert.Single(Controller.CardsInCollection);
+            // the page points at the cards that fit, and one of them can be taken while it shows
+            GameplayCard card = Fitting;
+            Assert.True(card.ArrowObject.activeSelf && card.IsForceClick);
+            Take(card);
+            Assert.Same(card, Top);
+            Assert.True(Shown("Canvas/Tutorial Controller/Dialog Background"));
             Click("Canvas/Tutorial Controller/Dialog Background/Skip Button");
 
             Assert.False(Shown("Canvas/Tutorial Controller/Dialog Background"));
-            Take(Game.CardsInDeck.Last());
-            Assert.Equal(2, Game.CardsInCollection.Count);
+            Assert.DoesNotContain(Controller.CardsOnThePlayingField, f => f.ArrowObject.activeSelf || f.IsForceClick);
+            Take(Controller.CardsInDeck.Last());
+            Assert.Equal(3, Controller.CardsInCollection.Count);
         }
     }
 }
