@@ -42,10 +42,12 @@ namespace Solitaire.Host
             List<GameObject> same = siblings.Where(o => o.name == go.name).ToList();
             return same.Count > 1 ? go.name + "[" + same.IndexOf(go) + "]" : go.name;
         }
+        static bool InCard(Transform t) => t != null && (t.GetComponent<GameplayCard>() != null || InCard(t.parent));
         public static string Print()
         {
             StringBuilder sb = new StringBuilder();
-            foreach (GameObject go in Player.Objects.Where(o => o.activeInHierarchy))
+            // a card is one line: its face when it lies face up
+            foreach (GameObject go in Player.Objects.Where(o => o.activeInHierarchy && !InCard(o.transform.parent)))
             {
                 string line = "";
                 TMP_Text text = go.GetComponent<TMP_Text>();
@@ -69,7 +71,7 @@ namespace Solitaire.Host
                 }
                 if (card != null && card.MainElementsObject != null)
                 {
-                    line += System.Math.Abs(card.MainElementsObject.transform.localRotation.y) < 0.5f ? " face up" : " face down";
+                    line += System.Math.Abs(card.MainElementsObject.transform.localRotation.y) < 0.5f ? " face up [" + card.CardSuitAndValueSpriteRenderer.sprite.name + "]" : " face down";
                 }
                 // also what can be clicked though it shows nothing: buttons, toggles, objects with OnMouseDown/OnMouseUp
                 if (line != "" || go.GetComponents<MonoBehaviour>().Any(m => m is IPointerClickHandler || new[] { "OnMouseDown", "OnMouseUp" }.Any(n => m.GetType().GetMethod(n, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic) != null)))
