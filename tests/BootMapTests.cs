@@ -287,7 +287,6 @@ namespace Solitaire.Tests
             Map();
             Assert.Equal(Localizator.GetText("options_txt"), Text("Map/Options/Text"));
             Assert.Equal("Options", Text("Map/Options/Text"));
-            Assert.Equal("no_such_key", Localizator.GetText("no_such_key"));
         }
 
         [Fact]

@@ -170,8 +170,10 @@ namespace Solitaire.Tests
             Level(1, 14, wildCards: 1);
             Player.Run(36f);
             GameplayCard card = Controller.CardsOnThePlayingField.First(c => c.TempEffect != null);
-            string effect = "Temp Effect " + (int)card.TempEffect.Effect;
+            CardTempEffects type = card.TempEffect.Effect;
+            string effect = "Temp Effect " + (int)type;
             Assert.True(Controller.GetEventWithName(effect + " Created").IsTriggered);
+            int deck = Controller.CardsInDeck.Count;
 
             Take(Controller.CardsInWildDeck.Last());
             Take(card);
@@ -179,6 +181,124 @@ namespace Solitaire.Tests
             Assert.Same(card, Top);
             Assert.Null(card.TempEffect);
             Assert.True(Controller.GetEventWithName(effect + " Apply").IsTriggered);
+            // Disclose turns two covered cards up, Coins brings 50 coins, Adding card puts two cards in the deck, Enigma does one of them
+            bool[] done =
+            {
+                Controller.CardsOnThePlayingField.Count(c => !c.IsActive && c.MainElementsObject.transform.localRotation == Quaternion.identity) == 2,
+                Controller.GetCurrency(CurrencyTypes.Coins).Quantity == 5 + 5 + 50,
+                Controller.CardsInDeck.Count == deck + 2
+            };
+            Assert.Single(done, d => d);
+            Assert.True(type == CardTempEffects.Enigma || done[(int)type - 1]);
+        }
+
+        [Fact]
+        public void StampsHoldTheirCardsUntilTheirCardsAreTaken()
+        {
+            // red and black stamps count down the red and black cards taken from the field (a wild card is a red Joker)
+            Level(1, 8, wildCards: 3);
+            GameplayCard red = Controller.CardsOnThePlayingField.Single(c => c.Effect?.Effect == CardEffects.RedStamp);
+            GameplayCardEffect black = Controller.CardsOnThePlayingField.Single(c => c.Effect?.Effect == CardEffects.BlackStamp).Effect;
+            Take(Controller.CardsInWildDeck.Last());
+            Take(red);
+            Assert.Contains(red, Controller.CardsOnThePlayingField);
+            Take(Controller.CardsInDeck.Last());
+            Take(Controller.CardsInWildDeck.Last());
+            Assert.Equal("1", red.Effect.CardEffectParameterFrontText.text);
+            Take(Controller.CardsInWildDeck.Last());
+            Assert.Null(red.Effect);
+            Take(red);
+            Assert.Same(red, Top);
+            Assert.Equal(red.Suit >= CardSuits.Clubs ? 2 : 3, black.CurrentEffectParameter);
+
+            // the king stamp needs a Jack, a Queen and a King taken
+            Level(1, 32, wildCards: 3);
+            GameplayCard stamped = Controller.CardsOnThePlayingField.Single(c => c.Effect != null);
+            for (CardValues value = CardValues.Jack; value <= CardValues.King; value++)
+            {
+                Assert.False(stamped.IsActive);
+                Take(Controller.CardsInWildDeck.Last());
+                GameplayCard card = Controller.CardsOnThePlayingField.First(c => c.IsActive && c.Effect == null);
+                card.Value = value;
+                Take(card);
+            }
+            Assert.Null(stamped.Effect);
+            Assert.True(stamped.IsActive);
+        }
+
+        [Fact]
+        public void BurnTakesBackTheTopCardAndAKingChainOpensAfterFiveInARow()
+        {
+            // a burn card fits as any card: it burns the collection's top card and stays on the field
+            Level(1, 6, wildCards: 1);
+            GameplayCard first = Top, burn = Controller.CardsOnThePlayingField.Single(c => c.Effect != null);
+            Take(Controller.CardsInWildDeck.Last());
+            Take(burn);
+            Player.Run(1f);
+            Assert.Same(first, Top);
+            Assert.Equal(first.Value, Controller.CurrentCardValue);
+            Assert.Null(burn.Effect);
+            Assert.Contains(burn, Controller.CardsOnThePlayingField);
+
+            // the chain counts down the cards taken in a row; a draw from the deck starts it again
+            Level(1, 9, wildCards: 4);
+            GameplayCard chained = Controller.CardsOnThePlayingField.Single(c => c.Effect != null);
+            TMPro.TMP_Text count = chained.Effect.CardEffectParameterFrontText;
+            Take(Controller.CardsInWildDeck.Last());
+            Assert.Equal("4", count.text);
+            Take(Controller.CardsInDeck.Last());
+            Assert.Equal("5", count.text);
+            for (int i = 0; i < 2; i++)
+            {
+                Take(Controller.CardsInWildDeck.Last());
+                Take(Controller.CardsOnThePlayingField.First(c => c.IsActive));
+            }
+            Assert.Equal("1", count.text);
+            Assert.NotNull(chained.Effect);
+            Take(Controller.CardsInWildDeck.Last());
+            Take(chained);
+            Assert.Same(chained, Top);
+        }
+
+        [Fact]
+        public void AddingAndRemovingCardsActEveryThirdAndFourthCardTaken()
+        {
+            Level(1, 10, wildCards: 3);
+            GameplayCardEffect adding = Controller.CardsOnThePlayingField.Single(c => c.Effect?.Effect == CardEffects.AddingCard).Effect;
+            GameplayCardEffect removing = Controller.CardsOnThePlayingField.Single(c => c.Effect?.Effect == CardEffects.RemovingCard).Effect;
+            GameplayCard free = Controller.CardsOnThePlayingField.Single(c => c.IsActive && c.Effect == null);
+            int field = Controller.CardsOnThePlayingField.Count, deck = Controller.CardsInDeck.Count;
+
+            // the third card taken puts a new card on the free one
+            for (int i = 0; i < 3; i++)
+            {
+                Take(Controller.CardsInWildDeck.Last());
+            }
+            Assert.Equal(field + 1, Controller.CardsOnThePlayingField.Count);
+            Assert.False(free.IsActive);
+            Assert.Equal(3, adding.CurrentEffectParameter);
+            Assert.Equal(1, removing.CurrentEffectParameter);
+
+            // the fourth takes the deck's last card away
+            Take(Controller.CardsOnThePlayingField.Last());
+            Assert.Equal(deck - 1, Controller.CardsInDeck.Count);
+            Assert.Equal(4, removing.CurrentEffectParameter);
+            Assert.True(free.IsActive);
+        }
+
+        [Fact]
+        public void ACardFitsOneAboveOrBelowTheTopWithAceAndKingWrapping()
+        {
+            // a wild card lies on this level's field
+            Level(1, 11);
+            for (CardValues top = CardValues.Joker; top <= CardValues.King; top++)
+            {
+                Controller.CurrentCardValue = top;
+                foreach (GameplayCard card in Controller.Cards)
+                {
+                    Assert.Equal(card.IsWildCard || top == CardValues.Joker || Fits(top, card.Value), Controller.CanBeCollected(card));
+                }
+            }
         }
 
         [Fact]

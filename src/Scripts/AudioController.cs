@@ -9,11 +9,13 @@ namespace Solitaire
     public class AudioController : MonoBehaviour
     {
         #region Fields
+        private static AudioController instance;
+
         [SerializeField] private List<AudioObject> audioObjects = new List<AudioObject>();
         #endregion
 
         #region Properties
-        public static AudioController Instance { get; private set; }
+        public static AudioController Instance { get => instance; set => instance = value; }
         public List<AudioObject> AudioObjects { get => audioObjects; set => audioObjects = value; }
         #endregion
 

@@ -9,6 +9,8 @@ namespace Solitaire
     public class Game : MonoBehaviour
     {
         #region Fields
+        private static Game instance;
+
         [SerializeField] private string language = "English";
         [SerializeField] private int worldCount = 5;
         [SerializeField] private int levelInWorldCount = 40;
@@ -17,7 +19,7 @@ namespace Solitaire
         [SerializeField] private bool openLevelsWindow = false;
         [SerializeField] private Currency wildCardPrice = new Currency(CurrencyTypes.Coins, 100);
 
-        // Items 4 a world (an item's world is its drop world); every item gives a buff, some a debuff too
+        // Four items a world (an item's world is its drop world); every item gives a buff, some a debuff too
         [Space, SerializeField] private List<InventoryItemData> inventoryItemsData = new List<InventoryItemData>
         {
             Item(1, InventoryItemType.Head, false), Item(2, InventoryItemType.Neck, false),
@@ -50,7 +52,7 @@ namespace Solitaire
         #endregion
 
         #region Properties
-        public static Game Instance { get; private set; }
+        public static Game Instance { get => instance; set => instance = value; }
         public string Language => language;
         public int WorldCount => worldCount;
         public int LevelInWorldCount => levelInWorldCount;

@@ -17,9 +17,14 @@ namespace Solitaire
     /// </summary>
     public static class ScenesController
     {
+        #region Fields
+        private static LoadingScreen loadingScreen;
+        private static string lastActiveScene;
+        #endregion
+
         #region Properties
-        public static LoadingScreen LoadingScreen { get; set; }
-        public static string LastActiveScene { get; set; }
+        public static LoadingScreen LoadingScreen { get => loadingScreen; set => loadingScreen = value; }
+        public static string LastActiveScene { get => lastActiveScene; set => lastActiveScene = value; }
         #endregion
 
         #region Main methods

@@ -10,8 +10,12 @@ namespace Solitaire
     [Serializable]
     public class WorldObjective
     {
+        #region Fields
         [SerializeField] private List<Objective> objectives = new List<Objective>();
+        #endregion
 
+        #region Properties
         public List<Objective> Objectives { get => objectives; set => objectives = value; }
+        #endregion
     }
 }

@@ -167,7 +167,6 @@ namespace UnityEngine
     {
         public static float Abs(float f) => Math.Abs(f);
         public static float Clamp(float v, float min, float max) => v < min ? min : v > max ? max : v;
-        public static int Clamp(int v, int min, int max) => v < min ? min : v > max ? max : v;
         public static float Clamp01(float v) => Clamp(v, 0, 1);
     }
 
@@ -176,7 +175,6 @@ namespace UnityEngine
         static readonly System.Random rnd = new System.Random();
 
         public static int Range(int min, int max) => max <= min ? min : rnd.Next(min, max);
-        public static float Range(float min, float max) => min + (float)rnd.NextDouble() * (max - min);
         public static int RandomRange(int min, int max) => Range(min, max);
     }
 }

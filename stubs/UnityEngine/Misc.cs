@@ -27,13 +27,8 @@ namespace UnityEngine
 
     public class Sprite : Object
     {
-        public Texture2D texture { get; private set; }
-
-        public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot, float pixelsPerUnit = 100)
-            => new Sprite { texture = texture, name = texture?.name };
+        public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot, float pixelsPerUnit = 100) => new Sprite { name = texture?.name };
     }
-
-    public class AudioClip : Object { }
 
     public class WWW
     {
@@ -86,7 +81,7 @@ namespace UnityEngine
             return (T)a;
         }
 
-        public static AsyncOperation UnloadUnusedAssets() => new AsyncOperation { progress = 1, isDone = true };
+        public static AsyncOperation UnloadUnusedAssets() => new AsyncOperation { progress = 1 };
     }
 
     public static class Application
@@ -122,15 +117,8 @@ namespace UnityEngine
     public static class Screen
     {
         public static bool fullScreen { get; set; } = true;
-        public static int width { get; private set; } = 1366;
-        public static int height { get; private set; } = 768;
 
-        public static void SetResolution(int width, int height, bool fullscreen)
-        {
-            Screen.width = width;
-            Screen.height = height;
-            fullScreen = fullscreen;
-        }
+        public static void SetResolution(int width, int height, bool fullscreen) => fullScreen = fullscreen;
     }
 
     public enum CursorMode { Auto, ForceSoftware }
@@ -152,7 +140,6 @@ namespace UnityEngine
     {
         public Sprite sprite;
         public Vector2 size = Vector2.one;
-        public Color color = Color.white;
     }
 
     public class Canvas : Behaviour
@@ -167,26 +154,21 @@ namespace UnityEngine
 
     public class AudioSource : Behaviour
     {
-        public AudioClip clip;
         public float volume = 1;
         public bool loop;
         public bool isPlaying { get; private set; }
 
         public void Play() => isPlaying = true;
-        public void Stop() => isPlaying = false;
     }
 
-    public class Collider2D : Behaviour
-    {
-        public Vector2 offset;
-    }
+    public class Collider2D : Behaviour { }
 
     public class BoxCollider2D : Collider2D
     {
         public Vector2 size = Vector2.one;
 
         internal Vector2[] Corners() => new[] { (-1, -1), (1, -1), (1, 1), (-1, 1) }
-            .Select(s => (Vector2)transform.TransformPoint(new Vector3(offset.x + s.Item1 * size.x / 2, offset.y + s.Item2 * size.y / 2))).ToArray();
+            .Select(s => (Vector2)transform.TransformPoint(new Vector3(s.Item1 * size.x / 2, s.Item2 * size.y / 2))).ToArray();
     }
 
     public class Rigidbody2D : Component

@@ -33,7 +33,6 @@ namespace UnityEngine
             Mouse(go, "OnMouseDown");
             Handle<IPointerDownHandler>(go, (h, e) => h.OnPointerDown(e));
             Mouse(go, "OnMouseUp");
-            Mouse(go, "OnMouseUpAsButton");
             Handle<IPointerUpHandler>(go, (h, e) => h.OnPointerUp(e));
             Handle<IPointerClickHandler>(go, (h, e) => h.OnPointerClick(e));
             Hover(go, false);
@@ -66,7 +65,6 @@ namespace UnityEngine
                     loads.Remove(op);
                     pendingScene = op.scene;
                     op.progress = 1;
-                    op.isDone = true;
                 }
             foreach (var b in behaviours.ToList()) if (b.live && !b.started) { b.started = true; Send(b, "Start"); }
             Each("Update");
@@ -264,7 +262,7 @@ namespace UnityEngine
                 {
                     var (a, b) = (cs[i], cs[j]);
                     if (a.lo.x <= b.hi.x + 1e-3f && b.lo.x <= a.hi.x + 1e-3f && a.lo.y <= b.hi.y + 1e-3f && b.lo.y <= a.hi.y + 1e-3f
-                        && (a.b?.simulated == true || b.b?.simulated == true) && !ReferenceEquals(a.b, b.b) && Overlap(a.q, b.q) && Overlap(b.q, a.q))
+                        && (a.b ?? b.b) != null && a.b?.simulated != false && b.b?.simulated != false && !ReferenceEquals(a.b, b.b) && Overlap(a.q, b.q) && Overlap(b.q, a.q))
                     {
                         foreach (var m in a.c.GetComponents<MonoBehaviour>()) Send(m, "OnTriggerStay2D", b.c);
                         foreach (var m in b.c.GetComponents<MonoBehaviour>()) Send(m, "OnTriggerStay2D", a.c);
@@ -287,15 +285,13 @@ namespace UnityEngine
         }
     }
 
-    public class YieldInstruction { }
-
-    public sealed class WaitForSeconds : YieldInstruction
+    public sealed class WaitForSeconds
     {
         internal readonly float seconds;
         public WaitForSeconds(float seconds) { this.seconds = seconds; }
     }
 
-    public sealed class Coroutine : YieldInstruction
+    public sealed class Coroutine
     {
         internal MonoBehaviour owner;
         internal bool done;
@@ -304,7 +300,7 @@ namespace UnityEngine
         object wait;
         double until;
 
-        internal bool Ready => wait is WaitForSeconds ? Player.now + 1e-4 >= until : wait is Coroutine c ? c.done : !(wait is AsyncOperation a) || a.isDone;
+        internal bool Ready => wait is WaitForSeconds ? Player.now + 1e-4 >= until : !(wait is Coroutine c) || c.done;
 
         internal void Step()
         {
@@ -330,11 +326,10 @@ namespace UnityEngine
         }
     }
 
-    public class AsyncOperation : YieldInstruction
+    public class AsyncOperation
     {
         internal string scene;
         public float progress { get; internal set; }
-        public bool isDone { get; internal set; }
         public bool allowSceneActivation { get; set; } = true;
     }
 
@@ -353,19 +348,12 @@ namespace UnityEngine
         public static bool GetMouseButtonUp(int button) => button == 0 && mouseUp;
     }
 
-    public enum KeyCode
-    {
-        None, Backspace, Tab, Return, Escape, Space, Delete, UpArrow, DownArrow, RightArrow, LeftArrow,
-        Alpha0, Alpha1, Alpha2, Alpha3, Alpha4, Alpha5, Alpha6, Alpha7, Alpha8, Alpha9,
-        Keypad0, Keypad1, Keypad2, Keypad3, Keypad4, Keypad5, Keypad6, Keypad7, Keypad8, Keypad9, KeypadPlus, KeypadMinus, KeypadEnter,
-        A, B, C, D, E, F, G, H, I, J, K, L, M, N, O, P, Q, R, S, T, U, V, W, X, Y, Z,
-        F1, F2, F3, F4, F5, F6, F7, F8, F9, F10, F11, F12
-    }
+    public enum KeyCode { F1, Keypad0, Keypad1, Keypad2, KeypadPlus }
 }
 
 namespace UnityEngine.SceneManagement
 {
-    public enum LoadSceneMode { Single, Additive }
+    public enum LoadSceneMode { Single }
 
     public struct Scene
     {

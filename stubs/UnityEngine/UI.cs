@@ -46,7 +46,6 @@ namespace UnityEngine.UI
         public class SliderEvent : UnityEvent<float> { }
 
         [SerializeField] float current;
-        public float minValue, maxValue = 1;
         public SliderEvent onValueChanged = new SliderEvent();
 
         public float value
@@ -54,7 +53,7 @@ namespace UnityEngine.UI
             get => current;
             set
             {
-                value = Mathf.Clamp(value, minValue, maxValue);
+                value = Mathf.Clamp01(value);
                 if (current == value) return;
                 current = value;
                 onValueChanged.Invoke(value);
