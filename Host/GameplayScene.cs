@@ -223,29 +223,12 @@ namespace Solitaire.Host
             Label(c.NoCurrencyWindowObject.transform, "no_currency_txt");
             Label(B.Button("OK Button", c.NoCurrencyWindowObject.transform, () => c.NoCurrencyWindowObject.SetActive(false)).transform, "ok_txt");
 
-            // The levels' tutorial pages (a page's steps are its strings), then the comics that lead into the level
-            TutorialController tutorial = B.Add<TutorialController>("Tutorial Controller", ui);
-            tutorial.Animator = tutorial.gameObject.AddComponent<Animator>();
-            tutorial.BackgroundImage = B.Window("Dialog Background", tutorial.transform).AddComponent<Image>();
-            tutorial.DialogText = B.Text("Dialog Text", tutorial.BackgroundImage.transform);
-            tutorial.SkipButtonObject = B.Button("Skip Button", tutorial.BackgroundImage.transform, tutorial.SkipDialog).gameObject;
-            Label(tutorial.SkipButtonObject.transform, "skip_txt");
-            B.Button("Previous Button", tutorial.BackgroundImage.transform, tutorial.PreviousStep);
-            tutorial.EndDialogEvent = new UnityEvent();
+            // The levels' tutorial pages, then the comics that lead into the level
+            TutorialController tutorial = MapScene.Dialogs("Tutorial Controller", ui, MapScene.Page("tutorial_1", 1, 0, 3), MapScene.Page("tutorial_2", 2, 0, 2));
             // Page 1 points at the cards that fit the first top card and lets them be taken while it shows; its end takes that back
             c.AddActionToGameplayEvent(new List<object> { "Skills Effects Initialized", (VoidDelegate)(() => c.CardsOnThePlayingField.Where(card => tutorial.CurrentPage?.Id == 1 && card.IsActive && c.CanBeCollected(card)).ToList()
                 .ForEach(card => { c.SelectActiveCardsOnThePlayingFieldWithValue((int)card.Value); c.EnableFocrceClickToCardsOntThePlayingFieldWithValue((int)card.Value); })) });
             tutorial.EndDialogEvent.AddListener(() => { c.CardsOnThePlayingField.ForEach(card => c.DeselectCardsOnThePlayingFieldWithValue((int)card.Value)); c.DisableForceClickToAllCadsOnThePlayingField(); });
-            tutorial.DialogPages = new List<DialogPage>();
-            for (int id = 1; Localizator.Text.ContainsKey("tutorial_" + id + "_step_1_txt"); id++)
-            {
-                DialogPage page = new DialogPage { Id = id, Key = "tutorial_" + id };
-                for (int step = 1; Localizator.Text.ContainsKey("tutorial_" + id + "_step_" + step + "_txt"); step++)
-                {
-                    page.AddDialogStep(new DialogStep(DialogAnimations.Blank, "tutorial_" + id + "_step_" + step + "_txt", 1, 60, true) { StepColor = Color.white });
-                }
-                tutorial.DialogPages.Add(page);
-            }
             ComicsController comics = B.Add<ComicsController>("Comics Controller");
             comics.Parent = comics.gameObject;
             comics.ComicsSettings = new List<ComicsSettings>();

@@ -192,7 +192,13 @@ namespace Solitaire.Host
 
         static void Dialogs()
         {
-            TutorialController dialogs = Build.Add<TutorialController>("Dialogs");
+            Dialogs("Dialogs", null, Page("map_tutorial_1", 1, 1, 2), Page("map_tutorial_2", 2, 3, 2));
+        }
+
+        // A scene's TutorialController: its background window with the step text, Skip and Previous
+        public static TutorialController Dialogs(string name, Transform parent, params DialogPage[] pages)
+        {
+            TutorialController dialogs = Build.Add<TutorialController>(name, parent);
             dialogs.Animator = dialogs.gameObject.AddComponent<Animator>();
             GameObject background = Build.Window("Background", dialogs.transform);
             dialogs.BackgroundImage = background.AddComponent<Image>();
@@ -201,7 +207,8 @@ namespace Solitaire.Host
             BootScene.Localized("Text", dialogs.SkipButtonObject.transform, "skip_txt");
             Build.Button("Previous", background.transform, dialogs.PreviousStep);
             dialogs.EndDialogEvent = new UnityEvent();
-            dialogs.DialogPages = new List<DialogPage> { Page("map_tutorial_1", 1, 1, 2), Page("map_tutorial_2", 2, 3, 2) };
+            dialogs.DialogPages = new List<DialogPage>(pages);
+            return dialogs;
         }
 
         // A tutorial page whose steps go on by a click after a second, or by themselves after a minute

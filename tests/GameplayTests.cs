@@ -491,10 +491,10 @@ namespace Solitaire.Tests
         {
             // item 14 turns the first top card into one that fits a card on the field
             Level(1, 2, 0, 0, 14);
-            Assert.True(Shown("Canvas/Tutorial Controller/Dialog Background"));
-            Assert.Equal(Localizator.GetText("tutorial_1_step_1_txt"), Text("Canvas/Tutorial Controller/Dialog Background/Dialog Text"));
-            Click("Canvas/Tutorial Controller/Dialog Background");
-            Assert.Equal(Localizator.GetText("tutorial_1_step_2_txt"), Text("Canvas/Tutorial Controller/Dialog Background/Dialog Text"));
+            Assert.True(Shown("Canvas/Tutorial Controller/Background"));
+            Assert.Equal(Localizator.GetText("tutorial_1_step_1_txt"), Text("Canvas/Tutorial Controller/Background/Text"));
+            Click("Canvas/Tutorial Controller/Background");
+            Assert.Equal(Localizator.GetText("tutorial_1_step_2_txt"), Text("Canvas/Tutorial Controller/Background/Text"));
             Take(Controller.CardsInDeck.Last());
             Assert.Single(Controller.CardsInCollection);
             // the page points at the cards that fit, and one of them can be taken while it shows
@@ -502,10 +502,10 @@ namespace Solitaire.Tests
             Assert.True(card.ArrowObject.activeSelf && card.IsForceClick);
             Take(card);
             Assert.Same(card, Top);
-            Assert.True(Shown("Canvas/Tutorial Controller/Dialog Background"));
-            Click("Canvas/Tutorial Controller/Dialog Background/Skip Button");
+            Assert.True(Shown("Canvas/Tutorial Controller/Background"));
+            Click("Canvas/Tutorial Controller/Background/Skip");
 
-            Assert.False(Shown("Canvas/Tutorial Controller/Dialog Background"));
+            Assert.False(Shown("Canvas/Tutorial Controller/Background"));
             Assert.DoesNotContain(Controller.CardsOnThePlayingField, f => f.ArrowObject.activeSelf || f.IsForceClick);
             Take(Controller.CardsInDeck.Last());
             Assert.Equal(3, Controller.CardsInCollection.Count);
