@@ -375,7 +375,7 @@ namespace Solitaire.Tests
                 {
                     Click("Canvas/Complete Level Button");
                 }
-                else if (Fitting != null || Controller.CardsInDeck.Count > 0)
+                else if (!Controller.IsLevelComplete && (Fitting != null || Controller.CardsInDeck.Count > 0))
                 {
                     Take(Fitting ?? Controller.CardsInDeck.Last());
                 }
