@@ -371,7 +371,12 @@ namespace Solitaire.Tests
             Level(1, 1);
             for (int i = 0; i < 60 && !Controller.FinishWindowObject.activeSelf; i++)
             {
-                if (Shown("Canvas/Complete Level Button"))
+                // an item may lie on any level's card (5%): its window is closed as a player would
+                if (Shown("Canvas/Item Window"))
+                {
+                    Click("Canvas/Item Window/OK Button");
+                }
+                else if (Shown("Canvas/Complete Level Button"))
                 {
                     Click("Canvas/Complete Level Button");
                 }
