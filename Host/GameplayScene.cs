@@ -254,9 +254,7 @@ namespace Solitaire.Host
 
         private static void Label(Transform parent, string key)
         {
-            LocalizationModule module = B.Add<LocalizationModule>("Label", parent);
-            module.LocalizableText = module.gameObject.AddComponent<TextMeshProUGUI>();
-            module.Key = key;
+            BootScene.Localized("Label", parent, key);
         }
     }
 }
