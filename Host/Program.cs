@@ -1,6 +1,5 @@
 using System;
 using System.Globalization;
-using System.IO;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
@@ -10,12 +9,11 @@ namespace Solitaire.Host
     // The Unity player's part: builds the first scene, then runs one command a line from standard input.
     public static class Program
     {
-        const string Help = "commands: click|enter|exit PATH, key KEYCODE, wait SECONDS, set PATH VALUE, screen, quit";
+        const string Help = "commands: click|enter|exit PATH, key KEYCODE, wait SECONDS, set PATH VALUE, focus on|off, screen, quit";
 
         public static void Main(string[] args)
         {
             SceneRegistry.RegisterAll();
-            Directory.CreateDirectory(Application.persistentDataPath);
             SceneManager.LoadScene("Boot");
             Player.Frame();
             if (args.Length > 0 && args[0] != "Boot")
@@ -63,6 +61,10 @@ namespace Solitaire.Host
             else if (command == "set" && go.GetComponent<Toggle>() != null)
             {
                 go.GetComponent<Toggle>().isOn = value == "on" || value == "true" || value == "1";
+            }
+            else if (command == "focus" && (arg == "on" || arg == "off"))
+            {
+                Player.Focus(arg == "on");
             }
             else if (command == "key")
             {

@@ -150,12 +150,14 @@ namespace Solitaire.Tests
         {
             Profile.SetComicsShowedStateWithId(1, true);
             Load("Map");
+            Assert.True(Shown("Dialogs/Background"));
             Assert.Equal("Welcome to the map!", Text("Dialogs/Background/Text"));
             Assert.True(Profile.GetTutorialPagesOnMapStatesWithId(1).Achieved);
             Player.Run(1f);
             Click("Dialogs/Background");
             Assert.Equal("Click an open level to play it.", Text("Dialogs/Background/Text"));
             Click("Dialogs/Background/Previous");
+            Assert.True(Shown("Dialogs/Background"));
             Assert.Equal("Welcome to the map!", Text("Dialogs/Background/Text"));
             Click("Dialogs/Background/Skip");
             Assert.False(Shown("Dialogs/Background"));
@@ -184,6 +186,7 @@ namespace Solitaire.Tests
 
             Assert.Null(HostScreen.Find("Comics/Comics 1(Clone)"));
             Assert.True(Shown("Dialogs/Background"));
+            Assert.Equal("Welcome to the map!", Text("Dialogs/Background/Text"));
             Load("Map");
             Assert.Null(HostScreen.Find("Comics/Comics 1(Clone)"));
         }
@@ -201,8 +204,11 @@ namespace Solitaire.Tests
             Assert.True(Shown("Inventory/Character/Inventory Item 3"));
             Assert.True(Shown("Inventory/Character/Body 1"));
 
+            Assert.Equal("Textures/Inventory/Items/Inventory Item 14", Get<Image>("Inventory/Items/Item 1/Item").sprite.name);
+
             Click("Inventory/Items/Item 1");
             Assert.Equal(new[] { 14 }, Profile.ClothedItemsIds);
+            Assert.Equal("Textures/Inventory/Items/Inventory Item 14", Get<Image>("Inventory/Body/Item").sprite.name);
             Assert.Equal(14, Get<InventoryItem>("Inventory/Body").InventoryItemData.Id);
             Assert.Equal(3, inventory.CollectedInventoryItems[0].InventoryItemData.Id);
             Assert.True(Shown("Inventory/Character/Body 2") && Shown("Inventory/Character/Inventory Item 14"));
@@ -349,6 +355,14 @@ namespace Solitaire.Tests
             Assert.Equal(camera, Camera.main);
             Assert.Equal(camera, LoadingScreen.Instance.Canvas.worldCamera);
             Assert.Equal(camera, Get<MainCameraController>("Main Camera").CurrentCamera);
+
+            // the camera is off while the player's window has no focus
+            Player.Focus(false);
+            Frames();
+            Assert.False(camera.enabled);
+            Player.Focus(true);
+            Frames();
+            Assert.True(camera.enabled);
         }
     }
 }

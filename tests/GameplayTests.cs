@@ -1,4 +1,5 @@
 using System.Linq;
+using Solitaire.Host;
 using UnityEngine;
 using Xunit;
 
@@ -111,7 +112,7 @@ namespace Solitaire.Tests
         [Fact]
         public void UndoTakesBackTheLastMoveOnce()
         {
-            Level(1, 1);
+            Level(1, 1, wildCards: 2);
             CardValues value = Controller.CurrentCardValue;
             int deck = Controller.CardsInDeck.Count;
             Take(Controller.CardsInDeck.Last());
@@ -125,6 +126,15 @@ namespace Solitaire.Tests
             Take(Controller.CardsInDeck.Last());
             Click("Canvas/Undo Button");
             Assert.Equal(deck - 1, Controller.CardsInDeck.Count);
+
+            // the cards dealt again by the undo still learn what lies on them
+            GameplayCard covered = Controller.CardsOnThePlayingField.First(card => card.Layer == 1);
+            foreach (GameplayCard top in covered.TopLyingCards.ToList())
+            {
+                Take(Controller.CardsInWildDeck.Last());
+                Take(top);
+            }
+            Assert.True(covered.IsActive);
         }
 
         [Fact]
@@ -152,6 +162,7 @@ namespace Solitaire.Tests
         {
             Level(1, 5, wildCards: 2);
             GameplayCard blocked = Controller.CardsOnThePlayingField.First(card => card.Effect != null && card.Effect.Effect == CardEffects.Block);
+            Assert.Contains("[Textures/Cards/Cards Effects/Card Effect " + (int)CardEffects.Block + " Type 1]", HostScreen.Print().Split('\n').Single(line => line.StartsWith(HostScreen.Path(blocked.gameObject) + " ")));
 
             Take(Controller.CardsInWildDeck.Last());
             Take(blocked);
@@ -357,12 +368,16 @@ namespace Solitaire.Tests
             Assert.Equal(Controller.CardsInDeck.Count.ToString(), Text("Canvas/Card Counter/Cards Counter Text"));
 
             Assert.Equal(Vector3.one, Find("Canvas/Skills/Skill[0]").transform.localScale);
+            Assert.Equal("Textures/Skills/Skills/Skill Icon Item 1 State 2", Get<UnityEngine.UI.Image>("Canvas/Skills/Skill[0]/Main Image").sprite.name);
             Click("Canvas/Skills/Skill[0]");
             Player.Run(1f);
 
             Assert.NotNull(Fitting);
             Assert.Equal(5, Profile.GetSkillCooldonwTimeWithId(1));
             Assert.Equal(1, Profile.GetWorldData(1).SkillsUsedCount);
+            // a card taken later the skill shows its cooldown with its not active icon
+            Take(Fitting);
+            Assert.Equal("Textures/Skills/Skills/Skill Icon Item 1 State 1", Get<UnityEngine.UI.Image>("Canvas/Skills/Skill[0]/Cooldown Image").sprite.name);
         }
 
         [Fact]

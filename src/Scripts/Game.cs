@@ -82,8 +82,16 @@ namespace Solitaire
 
         #region Data
         private static InventoryItemData Item(int id, InventoryItemType type, bool isHasDebuff) =>
-            new InventoryItemData { Id = id, WorldId = (id + 3) / 4, DropInWorldId = (id + 3) / 4, Type = type, IsHasBuff = true, IsHasDebuff = isHasDebuff };
-        private static SkillData Skill(int id, int cooldownTime = 0) => new SkillData { Id = id, CooldownTime = cooldownTime, IsActiveSkill = cooldownTime > 0 };
+            new InventoryItemData { Id = id, WorldId = (id + 3) / 4, DropInWorldId = (id + 3) / 4, Type = type, ItemSprite = Resources.Load<Sprite>("Textures/Inventory/Items/Inventory Item " + id), IsHasBuff = true, IsHasDebuff = isHasDebuff };
+        // The skill icons are named like the buff and debuff icons: state 1 not active, state 2 active
+        private static SkillData Skill(int id, int cooldownTime = 0) => new SkillData
+        {
+            Id = id,
+            ActiveStateSkillIcon = Resources.Load<Sprite>("Textures/Skills/Skills/Skill Icon Item " + id + " State 2"),
+            NoActiveStateSkillIcon = Resources.Load<Sprite>("Textures/Skills/Skills/Skill Icon Item " + id + " State 1"),
+            CooldownTime = cooldownTime,
+            IsActiveSkill = cooldownTime > 0
+        };
         private static Objective Goal(ObjectiveTypes type, int parameter, int extraParameter = 0) => new Objective { Type = type, Parameter = parameter, ExtraParameter = extraParameter };
         private static WorldObjective World(params Objective[] objectives) => new WorldObjective { Objectives = new List<Objective>(objectives) };
         #endregion

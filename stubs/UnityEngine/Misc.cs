@@ -100,7 +100,7 @@ namespace UnityEngine
 
         public static string persistentDataPath
         {
-            get => persistent ??= Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), productName);
+            get => persistent ??= Directory.CreateDirectory(Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData, Environment.SpecialFolderOption.Create), productName)).FullName;
             set => persistent = value;
         }
     }

@@ -40,6 +40,11 @@ namespace UnityEngine
         public static void Enter(GameObject go) => input.Add(() => Hover(go, true));
         public static void Exit(GameObject go) => input.Add(() => Hover(go, false));
         public static void PressKey(KeyCode k) => keys.Add(k);
+        // the player's window gets or loses focus
+        public static void Focus(bool focus) => input.Add(() =>
+        {
+            foreach (var b in behaviours.Where(b => b.live).ToList()) Send(b, "OnApplicationFocus", focus);
+        });
 
         public static void Run(float seconds)
         {
@@ -252,7 +257,8 @@ namespace UnityEngine
 
         static void Physics()
         {
-            var cs = Live<BoxCollider2D>().Where(c => c.enabled).Select(c =>
+            // an object passed to Destroy is gone before the physics step, as in Unity
+            var cs = Live<BoxCollider2D>().Where(c => c.enabled && !Doomed(c)).Select(c =>
             {
                 var q = c.Corners();
                 return (c, b: c.GetComponentInParent<Rigidbody2D>(), q, lo: new Vector2(q.Min(p => p.x), q.Min(p => p.y)), hi: new Vector2(q.Max(p => p.x), q.Max(p => p.y)));
@@ -268,6 +274,12 @@ namespace UnityEngine
                         foreach (var m in b.c.GetComponents<MonoBehaviour>()) Send(m, "OnTriggerStay2D", a.c);
                     }
                 }
+        }
+
+        static bool Doomed(Component c)
+        {
+            for (var t = c.transform; t != null; t = t.up) if (doomed.Contains(t.go)) return true;
+            return doomed.Contains(c);
         }
 
         // separating axis test on the edges of a
