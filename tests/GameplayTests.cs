@@ -133,6 +133,11 @@ namespace Solitaire.Tests
             {
                 Take(Controller.CardsInWildDeck.Last());
                 Take(top);
+                // an item may lie on any level's card (5%): its window is closed as a player would
+                if (Shown("Canvas/Item Window"))
+                {
+                    Click("Canvas/Item Window/OK Button");
+                }
             }
             Assert.True(covered.IsActive);
         }
