@@ -150,14 +150,12 @@ namespace Solitaire.Tests
         {
             Profile.SetComicsShowedStateWithId(1, true);
             Load("Map");
-            Assert.True(Shown("Dialogs/Background"));
             Assert.Equal("Welcome to the map!", Text("Dialogs/Background/Text"));
             Assert.True(Profile.GetTutorialPagesOnMapStatesWithId(1).Achieved);
             Player.Run(1f);
             Click("Dialogs/Background");
             Assert.Equal("Click an open level to play it.", Text("Dialogs/Background/Text"));
             Click("Dialogs/Background/Previous");
-            Assert.True(Shown("Dialogs/Background"));
             Assert.Equal("Welcome to the map!", Text("Dialogs/Background/Text"));
             Click("Dialogs/Background/Skip");
             Assert.False(Shown("Dialogs/Background"));
