@@ -17,12 +17,17 @@ namespace Solitaire.Tests
         // The map with its comics and tutorial pages already seen
         private static void Map()
         {
+            SeeComicsAndMapTutorial();
+            Load("Map");
+        }
+
+        private static void SeeComicsAndMapTutorial()
+        {
             for (int i = 1; i <= 5; i++)
             {
                 Profile.SetComicsShowedStateWithId(i, true);
             }
             Profile.TutorialPagesOnMapStates.AddRange(new[] { new AchievedObject(1, true), new AchievedObject(2, true) });
-            Load("Map");
         }
 
         [Fact]
@@ -41,6 +46,46 @@ namespace Solitaire.Tests
             Assert.False(Shown("Loading Screen/Loading"));
             Assert.True(Game.Instance && ProfilesController.Instance && AudioController.Instance && LoadingScreen.Instance);
             Assert.NotNull(HostScreen.Find("Map/Worlds/World 1"));
+        }
+
+        [Fact]
+        public void ALevelClickedAsSoonAsTheMapShowsWaitsForItsOwnLoading()
+        {
+            SeeComicsAndMapTutorial();
+            Click("Loader/Play");
+            for (int i = 0; i < 300 && ScenesController.GetActiveSceneName() != "Map"; i++)
+            {
+                Player.Frame();
+            }
+            Player.Frame();
+
+            Click("Map/Worlds/World 1");
+            Click("Map/Levels/Level 1");
+            Player.Run(1f);
+            Assert.Equal("Map", ScenesController.GetActiveSceneName());
+            Player.Run(3f);
+            Assert.Equal("Gameplay", ScenesController.GetActiveSceneName());
+        }
+
+        [Fact]
+        public void TheLogoFileOfTheLanguageIsShownOnceItIsRead()
+        {
+            string data = Application.dataPath, root = Directory.CreateTempSubdirectory("solitaire").FullName;
+            string language = root + "/Assets/Resources/Localization/" + Game.Instance.Language;
+            Directory.CreateDirectory(language);
+            File.Copy(data + "/Resources/Localization/" + Game.Instance.Language + "/strings.xml", language + "/strings.xml");
+            File.WriteAllText(language + "/gameLogo.png", "");
+            Application.dataPath = root + "/Assets";
+            try
+            {
+                Boot();
+                Frames();
+                Assert.Equal("gameLogo", Get<Image>("Logo").sprite.name);
+            }
+            finally
+            {
+                Application.dataPath = data;
+            }
         }
 
         [Fact]

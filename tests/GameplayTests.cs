@@ -1,4 +1,7 @@
+using System;
+using System.Collections.Generic;
 using System.Linq;
+using System.Threading.Tasks;
 using Solitaire.Host;
 using UnityEngine;
 using Xunit;
@@ -206,6 +209,16 @@ namespace Solitaire.Tests
             };
             Assert.Single(done, d => d);
             Assert.True(type == CardTempEffects.Enigma || done[(int)type - 1]);
+
+            // a tutorial's force click reaches the cards with a temporary effect
+            List<GameplayCard> active = Controller.CardsOnThePlayingField.Where(c => c.IsActive).ToList();
+            active.Where(c => c.TempEffect == null).ToList().ForEach(c => c.CreateTempEffect(CardTempEffects.Coins));
+            active.ForEach(c => Controller.EnableFocrceClickToCardsOntThePlayingFieldWithTempEffect((int)c.TempEffect.Effect));
+            Assert.All(active, c => Assert.True(c.IsForceClick));
+            active.ForEach(c => Controller.DisableFocrceClickToCardsOntThePlayingFieldWithTempEffect((int)c.TempEffect.Effect));
+            Assert.All(active, c => Assert.False(c.IsForceClick));
+            // the next temporary effect finds every active card with one already: the game goes on
+            Assert.True(Task.Run(() => Player.Run(34f)).Wait(TimeSpan.FromSeconds(60)), "the game hangs");
         }
 
         [Fact]
@@ -362,6 +375,16 @@ namespace Solitaire.Tests
             Take(Controller.CardsInWildDeck.Last());
             Assert.Equal(CardValues.Joker, Controller.CurrentCardValue);
             Assert.Single(Profile.CollectedWildCards);
+
+            // a wild card played on its way to the wild deck stays on the collection
+            Level(1, 19);
+            wild = Controller.CardsOnThePlayingField.Single(card => card.IsWildCard);
+            Player.Click(wild.GetComponentInChildren<GameplayCardColliderEvents>().gameObject);
+            Player.Frame();
+            Take(wild);
+            Assert.Same(wild, Top);
+            Assert.False(wild.IsMove);
+            Assert.Equal((Controller.CollectedCardPosition.x, Controller.CollectedCardPosition.y), (wild.transform.localPosition.x, wild.transform.localPosition.y));
         }
 
         [Fact]
@@ -385,10 +408,9 @@ namespace Solitaire.Tests
             Assert.Equal("Textures/Skills/Skills/Skill Icon Item 1 State 1", Get<UnityEngine.UI.Image>("Canvas/Skills/Skill[0]/Cooldown Image").sprite.name);
         }
 
-        [Fact]
-        public void FinishingALevelGivesStarsCoinsAndTheNextLevel()
+        // Plays the level to its finish window: a fitting card, else the deck, else the complete button
+        private static void Finish()
         {
-            Level(1, 1);
             for (int i = 0; i < 60 && !Controller.FinishWindowObject.activeSelf; i++)
             {
                 // an item may lie on any level's card (5%): its window is closed as a player would
@@ -406,6 +428,13 @@ namespace Solitaire.Tests
                 }
                 Player.Run(1f);
             }
+        }
+
+        [Fact]
+        public void FinishingALevelGivesStarsCoinsAndTheNextLevel()
+        {
+            Level(1, 1);
+            Finish();
             int left = Controller.CardsOnThePlayingField.Count;
             int stars = left == 0 ? 3 : left <= 2 ? 2 : left <= 4 ? 1 : 0;
             Player.Run(3f);
@@ -418,6 +447,48 @@ namespace Solitaire.Tests
 
             Click("Canvas/Finish Window/Next Level Button");
             Assert.Equal("Level 2", Controller.LevelText.text);
+        }
+
+        [Fact]
+        public void ReplayingALevelOfAnEarlierWorldKeepsTheFurthestProgress()
+        {
+            void Replay(int world, int level)
+            {
+                Profile.CurrentWorld = world;
+                Profile.CurrentLevel = level;
+                Load("Gameplay");
+                Player.Run(3f);
+                Finish();
+            }
+            // every world is done, world 2 is reached up to its level 5
+            for (int world = 1; world <= 5; world++)
+            {
+                Profile.SetWorldData(world, true);
+                for (int level = 1; level <= 40; level++)
+                {
+                    Profile.SetLevelData(world, level, true, 1, true);
+                }
+            }
+            Profile.SetLevelData(2, 1, true, 3, true);
+            Profile.MaximumAvailableWorld = 2;
+            Profile.MaximumAvailableLevel = 5;
+
+            // the last level of world 1 leads on to world 2, where nothing is lost
+            Replay(1, 40);
+            Assert.Equal((2, 1, 2, 5), (Profile.CurrentWorld, Profile.CurrentLevel, Profile.MaximumAvailableWorld, Profile.MaximumAvailableLevel));
+            Assert.Equal(3, Profile.GetLevelData(2, 1).StarsCount);
+
+            // an earlier level of world 1, while world 2 is at its last level, leads to the next level of world 1
+            Profile.MaximumAvailableLevel = 40;
+            Replay(1, 17);
+            Assert.Equal((1, 18, 2, 40), (Profile.CurrentWorld, Profile.CurrentLevel, Profile.MaximumAvailableWorld, Profile.MaximumAvailableLevel));
+            Assert.Equal(3, Profile.GetLevelData(2, 1).StarsCount);
+            Assert.True(Profile.GetLevelData(1, 17).StarsCount > 0);
+
+            // the last level of the last world leads no further
+            Profile.MaximumAvailableWorld = 5;
+            Replay(5, 40);
+            Assert.Equal((5, 40, 5, 40), (Profile.CurrentWorld, Profile.CurrentLevel, Profile.MaximumAvailableWorld, Profile.MaximumAvailableLevel));
         }
 
         [Fact]

@@ -152,7 +152,7 @@ namespace Solitaire
         #region Unity methods
         private void OnEnable()
         {
-            ButtonText.color = Normal;
+            ButtonText.color = OnDisabled ? Disable : Normal;
 
             OnHover = false;
             OnPressed = false;

@@ -70,6 +70,14 @@ namespace Solitaire
         {
             Instance = this;
             DontDestroyOnLoad(gameObject);
+            // The pictures load here: the engine loads no asset in a field initializer.
+            // The skill icons are named like the buff and debuff icons: state 1 not active, state 2 active
+            inventoryItemsData.ForEach(item => item.ItemSprite = Resources.Load<Sprite>("Textures/Inventory/Items/Inventory Item " + item.Id));
+            skillsData.ForEach(skill =>
+            {
+                skill.ActiveStateSkillIcon = Resources.Load<Sprite>("Textures/Skills/Skills/Skill Icon Item " + skill.Id + " State 2");
+                skill.NoActiveStateSkillIcon = Resources.Load<Sprite>("Textures/Skills/Skills/Skill Icon Item " + skill.Id + " State 1");
+            });
             Localizator.Initialize();
         }
         #endregion
@@ -82,13 +90,10 @@ namespace Solitaire
 
         #region Data
         private static InventoryItemData Item(int id, InventoryItemType type, bool isHasDebuff) =>
-            new InventoryItemData { Id = id, WorldId = (id + 3) / 4, DropInWorldId = (id + 3) / 4, Type = type, ItemSprite = Resources.Load<Sprite>("Textures/Inventory/Items/Inventory Item " + id), IsHasBuff = true, IsHasDebuff = isHasDebuff };
-        // The skill icons are named like the buff and debuff icons: state 1 not active, state 2 active
+            new InventoryItemData { Id = id, WorldId = (id + 3) / 4, DropInWorldId = (id + 3) / 4, Type = type, IsHasBuff = true, IsHasDebuff = isHasDebuff };
         private static SkillData Skill(int id, int cooldownTime = 0) => new SkillData
         {
             Id = id,
-            ActiveStateSkillIcon = Resources.Load<Sprite>("Textures/Skills/Skills/Skill Icon Item " + id + " State 2"),
-            NoActiveStateSkillIcon = Resources.Load<Sprite>("Textures/Skills/Skills/Skill Icon Item " + id + " State 1"),
             CooldownTime = cooldownTime,
             IsActiveSkill = cooldownTime > 0
         };

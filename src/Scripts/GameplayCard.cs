@@ -65,6 +65,8 @@ namespace Solitaire
         [Space]
         [SerializeField] private GameplayItem currentGameplayItem;
 
+        private Coroutine moveCoroutine = null;
+
         #region СВОЙСТВА
 
         public CardSuits Suit { get { return suit; } set { suit = value; LoadAppearance(); } }
@@ -148,8 +150,10 @@ namespace Solitaire
                 Effect = null;
             }
 
-            CreateEffect(effect, effectParameter);
             CreateEffect(extraEffect, extraEffectParameter);
+            ExtraEffect = Effect;
+            Effect = null;
+            CreateEffect(effect, effectParameter);
             CreateTempEffect(tempEffect);
 
             if(Effect != null)
@@ -179,8 +183,10 @@ namespace Solitaire
                 Effect = null;
             }
 
-            CreateEffect(effect, effectParameter);
             CreateEffect(extraEffect, extraEffectParameter);
+            ExtraEffect = Effect;
+            Effect = null;
+            CreateEffect(effect, effectParameter);
             CreateTempEffect(tempEffect);
 
             if(Effect != null)
@@ -255,7 +261,7 @@ namespace Solitaire
         {
             try
             {
-                if (Math.Abs(MainElementsObject.transform.localRotation.y) != 180)
+                if (Math.Abs(MainElementsObject.transform.localEulerAngles.y) != 180)
                 {
                     PlayAnimation("Disable");
                 }
@@ -290,7 +296,7 @@ namespace Solitaire
         {
             if(force == false)
             {
-                if(TopLyingCards.Count == 0 && Effect.Effect != CardEffects.Block)
+                if(TopLyingCards.Count == 0 && (Effect == null || Effect.Effect != CardEffects.Block))
                 {
                     IsActive = true;
                 }
@@ -388,7 +394,7 @@ namespace Solitaire
                 AudioController.Instance.PlaySound(AudioKey.Bonus);
 
                 GameplayController.Instance.InvokeGameplayEvent("Temp Effect " + Convert.ToInt32(TempEffect.Effect) + " Created");
-                StartCoroutine(DestroyTempEffect());
+                StartCoroutine("DestroyTempEffect");
             }
         }
 
@@ -470,32 +476,41 @@ namespace Solitaire
         public void MoveForTime(Vector3 position, float time, bool force = false, UnityAction finishMoveAction = null)
         {
             StopCoroutine("MoveTo");
-            StopCoroutine("MoveToForTime");
+            if (moveCoroutine != null)
+            {
+                StopCoroutine(moveCoroutine);
+            }
 
             transform.localPosition = new Vector3(transform.localPosition.x, transform.localPosition.y, position.z);
 
             FinishPosition = position;
-            StartCoroutine(MoveToForTime(position, time, force, finishMoveAction));
+            moveCoroutine = StartCoroutine(MoveToForTime(position, time, force, finishMoveAction));
         }
 
         public void MoveForTime(Vector3[] position, float time, bool force = false, UnityAction finishMoveAction = null)
         {
             StopCoroutine("MoveTo");
-            StopCoroutine("MoveToForTime");
+            if (moveCoroutine != null)
+            {
+                StopCoroutine(moveCoroutine);
+            }
 
             FinishPosition = position[position.Length - 1];
-            StartCoroutine(MoveToForTime(position, time, force, finishMoveAction));
+            moveCoroutine = StartCoroutine(MoveToForTime(position, time, force, finishMoveAction));
         }
 
         public void MoveForTimeWithDelay(Vector3 position, float time, float delay, bool force = false, UnityAction finishMoveAction = null)
         {
             StopCoroutine("MoveTo");
-            StopCoroutine("MoveToForTime");
+            if (moveCoroutine != null)
+            {
+                StopCoroutine(moveCoroutine);
+            }
 
             transform.localPosition = new Vector3(transform.localPosition.x, transform.localPosition.y, position.z);
 
             FinishPosition = position;
-            StartCoroutine(MoveToForTimeWithDelay(position, time, delay, force, finishMoveAction));
+            moveCoroutine = StartCoroutine(MoveToForTimeWithDelay(position, time, delay, force, finishMoveAction));
         }
 
         public void RotateForTime(Vector3 rotation, float time, UnityAction finishRotateAction = null)

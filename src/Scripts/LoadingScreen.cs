@@ -145,7 +145,7 @@ namespace Solitaire
                 }
                 else
                 {
-                    if (AsyncLoading.progress >= 0.9f && Loading)
+                    if (AsyncLoading.progress >= 0.9f && Loading && !IsInvoking("Activate"))
                     {
                         Invoke("Activate", DestroyTime);
                     }

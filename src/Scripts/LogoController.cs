@@ -1,3 +1,4 @@
+using System.Collections;
 using System.Collections.Generic;
 using System.IO;
 using UnityEngine;
@@ -66,12 +67,12 @@ namespace Solitaire
                 }
             }
 
-            LoadLogo();
+            StartCoroutine(LoadLogo());
         }
         #endregion
 
         #region Main methods
-        private void LoadLogo()
+        private IEnumerator LoadLogo()
         {
             if (CurrentLogo != null)
             {
@@ -85,11 +86,14 @@ namespace Solitaire
 
                     if (File.Exists(currentLogoPath))
                     {
-                        WWW www = new WWW("file:///" + currentLogoPath);
+                        using (WWW www = new WWW("file:///" + currentLogoPath))
+                        {
+                            yield return www;
 
-                        CurrentLogo = Sprite.Create(www.texture, new Rect(0f, 0f, www.texture.width, www.texture.height), new Vector2(0f, 0f), 10f);
-                       
-                        CurrentImage.sprite = CurrentLogo;
+                            CurrentLogo = Sprite.Create(www.texture, new Rect(0f, 0f, www.texture.width, www.texture.height), new Vector2(0f, 0f), 10f);
+
+                            CurrentImage.sprite = CurrentLogo;
+                        }
                     }
                 }
             }

@@ -169,6 +169,7 @@ namespace Solitaire
             MainSpriteRenderer.sortingLayerName = sortingLayerName;
             MainSpriteRenderer.sortingOrder = sortingOrder;
             MainSpriteRenderer.size = startSize;
+            transform.localScale = startScale;
 
             gameObject.SetActive(true);
         }

@@ -30,18 +30,24 @@ namespace UnityEngine
         public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot, float pixelsPerUnit = 100) => new Sprite { name = texture?.name };
     }
 
-    public class WWW
+    // a request is read at once and is done from the next frame on, as a download is
+    public class WWW : IDisposable
     {
+        readonly int frame = Time.frameCount;
+        readonly Texture2D loaded;
+
         public WWW(string url)
         {
             var path = url.StartsWith("file://") ? url.Substring(7) : url;
             var b = File.Exists(path) ? File.ReadAllBytes(path) : new byte[0];
             int Int(int i) => b[i] << 24 | b[i + 1] << 16 | b[i + 2] << 8 | b[i + 3];
-            texture = b.Length > 24 && b[1] == 'P' ? new Texture2D(Int(16), Int(20)) : new Texture2D();
-            texture.name = Path.GetFileNameWithoutExtension(path);
+            loaded = b.Length > 24 && b[1] == 'P' ? new Texture2D(Int(16), Int(20)) : new Texture2D();
+            loaded.name = Path.GetFileNameWithoutExtension(path);
         }
 
-        public Texture2D texture { get; }
+        public bool isDone => Time.frameCount > frame;
+        public Texture2D texture => isDone ? loaded : new Texture2D();
+        public void Dispose() { }
     }
 
     public static class Resources
@@ -64,6 +70,11 @@ namespace UnityEngine
 
         public static T Load<T>(string path) where T : Object
         {
+            if (Component.constructing > 0)
+            {
+                Debug.LogError("Resources.Load of " + path + " in a constructor or field initializer: load in Awake or Start");
+                return null;
+            }
             var t = typeof(T);
             if (t == typeof(TextAsset) || t == typeof(Object))
             {

@@ -35,6 +35,16 @@ namespace UnityEngine
         internal GameObject go;
         internal bool awoken, live, started;
 
+        // as in Unity, a component's constructor and field initializers may load no asset
+        internal static int constructing;
+
+        internal static Component New(Type type)
+        {
+            constructing++;
+            try { return (Component)Activator.CreateInstance(type, true); }
+            finally { constructing--; }
+        }
+
         public GameObject gameObject => go;
         public Transform transform => go.transform;
         public override string name { get => go.name; set => go.name = value; }
@@ -57,10 +67,18 @@ namespace UnityEngine
     public class MonoBehaviour : Behaviour
     {
         public Coroutine StartCoroutine(IEnumerator routine) => Player.StartCoroutine(this, routine);
-        // as in Unity, a name stops only coroutines started by name, and none are
-        public void StopCoroutine(string methodName) { }
+        // as in Unity, a name stops only the coroutines started by that name
+        public Coroutine StartCoroutine(string methodName)
+        {
+            var c = StartCoroutine((IEnumerator)Player.Method(GetType(), methodName).Invoke(this, null));
+            if (c != null) c.name = methodName;
+            return c;
+        }
+        public void StopCoroutine(string methodName) => Player.StopCoroutines(this, methodName);
+        public void StopCoroutine(Coroutine routine) { if (routine != null) routine.done = true; }
         public void StopAllCoroutines() => Player.StopCoroutines(this);
         public void Invoke(string methodName, float time) => Player.Invoke(this, methodName, time);
+        public bool IsInvoking(string methodName) => Player.IsInvoking(this, methodName);
     }
 
     public sealed class GameObject : Object
@@ -100,7 +118,7 @@ namespace UnityEngine
         public T AddComponent<T>() where T : Component => (T)AddComponent(typeof(T));
         public Component AddComponent(Type type)
         {
-            var c = Attach((Component)Activator.CreateInstance(type, true));
+            var c = Attach(Component.New(type));
             Player.Sync(c);
             return c;
         }
@@ -149,7 +167,7 @@ namespace UnityEngine
             map[src] = g;
             map[src.transform] = g.transform;
             foreach (var c in src.comps.Where(c => !(c is Transform)))
-                map[c] = g.Attach((Component)Activator.CreateInstance(c.GetType(), true));
+                map[c] = g.Attach(Component.New(c.GetType()));
             foreach (var k in src.transform.kids) Copy(k.go, map).transform.SetParent(g.transform, false);
             return g;
         }

@@ -222,12 +222,13 @@ namespace UnityEngine
             return c;
         }
 
-        internal static void StopCoroutines(MonoBehaviour owner)
+        internal static void StopCoroutines(MonoBehaviour owner, string name = null)
         {
-            foreach (var c in routines) if (c.owner == owner) c.done = true;
+            foreach (var c in routines) if (c.owner == owner && (name == null || c.name == name)) c.done = true;
         }
 
         internal static void Invoke(MonoBehaviour b, string name, float time) => invokes.Add((b, name, now + time));
+        internal static bool IsInvoking(MonoBehaviour b, string name) => invokes.Any(i => i.b == b && i.m == name);
         #endregion
 
         #region Input
@@ -306,6 +307,7 @@ namespace UnityEngine
     public sealed class Coroutine
     {
         internal MonoBehaviour owner;
+        internal string name;
         internal bool done;
         internal int last;
         internal readonly Stack<IEnumerator> stack = new Stack<IEnumerator>();

@@ -63,7 +63,7 @@ namespace Solitaire
             SkillEffectType = skillEffectType;
 
             SkillEffectBaseStateImage.sprite = Resources.Load<Sprite>("Textures/Skills/" + (SkillEffectType == SkillEffectType.Buff ? "Buffs/Buff Icon Item " + SkillEffectId + " State 1" : "Debuffs/Debuff Icon Item " + SkillEffectId + " State 1"));
-            SkillEffectActiveStateImage.sprite = Resources.Load<Sprite>("Textures/Skills/" + (SkillEffectType == SkillEffectType.Buff ? "Buffs/Buff Icon Item " + SkillEffectId + " State 1" : "Debuffs/Debuff Icon Item " + SkillEffectId + " State 2"));
+            SkillEffectActiveStateImage.sprite = Resources.Load<Sprite>("Textures/Skills/" + (SkillEffectType == SkillEffectType.Buff ? "Buffs/Buff Icon Item " + SkillEffectId + " State 2" : "Debuffs/Debuff Icon Item " + SkillEffectId + " State 2"));
 
             gameObject.SetActive(true);
         }

@@ -45,7 +45,7 @@ namespace Solitaire
 
         void OnEnable()
         {
-            ButtonImage.sprite = Normal;
+            ButtonImage.sprite = OnDisabled ? Disable : Normal;
             OnHover = false;
         }
 

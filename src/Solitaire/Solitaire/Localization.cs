@@ -32,7 +32,7 @@ namespace Solitaire
             string text = Localizator.GetText(Key);
 
             if (ToLowe)
-                text = text.ToUpper();
+                text = text.ToLower();
 
             if (LocalizableText != null)
                 LocalizableText.SetText(text);

@@ -300,20 +300,21 @@ namespace Solitaire
 
             if(CurrentLevel > Game.Instance.LevelInWorldCount)
             {
-                if (IsWorldComplete(CurrentWorld))
+                if (IsWorldComplete(CurrentWorld) && CurrentWorld < Game.Instance.WorldCount)
                 {
                     CurrentLevel = 1;
-                    MaximumAvailableLevel = 1;
 
                     CurrentWorld++;
 
                     if(CurrentWorld > MaximumAvailableWorld)
                     {
                         MaximumAvailableWorld = CurrentWorld;
+                        MaximumAvailableLevel = 1;
+
+                        SetLevelData(CurrentWorld, CurrentLevel, true, 0, false);
                     }
 
                     SetWorldData(CurrentWorld, true);
-                    SetLevelData(CurrentWorld, CurrentLevel, true, 0, false);
                 }
                 else
                 {
@@ -322,9 +323,9 @@ namespace Solitaire
             }
             else
             {
-                if (MaximumAvailableLevel == Game.Instance.LevelInWorldCount)
+                if (CurrentWorld == MaximumAvailableWorld && MaximumAvailableLevel == Game.Instance.LevelInWorldCount)
                 {
-                    if (IsWorldComplete(CurrentWorld))
+                    if (IsWorldComplete(CurrentWorld) && CurrentWorld < Game.Instance.WorldCount)
                     {
                         CurrentLevel = 1;
                         MaximumAvailableLevel = 1;

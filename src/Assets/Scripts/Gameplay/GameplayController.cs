@@ -1123,7 +1123,10 @@ namespace Solitaire
         {
             if (File.Exists(Application.dataPath + "/Resources/Levels/" + "World " + ProfilesController.Instance.CurrentProfile.CurrentWorld + "/" + "Level " + ProfilesController.Instance.CurrentProfile.CurrentLevel + ".xml"))
             {
-                Level = (GameplayLevel)new XmlSerializer(typeof(GameplayLevel)).Deserialize(new FileStream(Application.dataPath + "/Resources/Levels/" + "World " + ProfilesController.Instance.CurrentProfile.CurrentWorld + "/" + "Level " + ProfilesController.Instance.CurrentProfile.CurrentLevel + ".xml", FileMode.Open, FileAccess.Read));
+                using (FileStream stream = new FileStream(Application.dataPath + "/Resources/Levels/" + "World " + ProfilesController.Instance.CurrentProfile.CurrentWorld + "/" + "Level " + ProfilesController.Instance.CurrentProfile.CurrentLevel + ".xml", FileMode.Open, FileAccess.Read))
+                {
+                    Level = (GameplayLevel)new XmlSerializer(typeof(GameplayLevel)).Deserialize(stream);
+                }
             }
             else
             {
@@ -1326,7 +1329,7 @@ namespace Solitaire
                             GameplayCardState currentCardState = randomCardsOnThePlayingField[currentCardsStateIndex];
                             GameplayCard currentCard = generatedCardsOnThePlayingField[currentCardsStateIndex];
                             currentCard.CurrentGameplayItem = GameplayItem;
-                            GameplayItem.Initialize(Game.Instance.GetInventoryItemData(notAchievedItems[Random.Range(0, notAchievedItems.Count - 1)]));
+                            GameplayItem.Initialize(Game.Instance.GetInventoryItemData(notAchievedItems[Random.Range(0, notAchievedItems.Count)]));
                             GameplayItem.transform.localPosition = currentCardState.Position;
                             GameplayItem.transform.localEulerAngles = currentCardState.Rotation.eulerAngles;
                         }
@@ -1344,7 +1347,7 @@ namespace Solitaire
                         GameplayCardState currentCardState = randomCardsOnThePlayingField[currentCardsStateIndex];
                         GameplayCard currentCard = generatedCardsOnThePlayingField[currentCardsStateIndex];
                         currentCard.CurrentGameplayItem = GameplayItem;
-                        GameplayItem.Initialize(Game.Instance.GetInventoryItemData(notAchievedItems[Random.Range(0, notAchievedItems.Count - 1)]));
+                        GameplayItem.Initialize(Game.Instance.GetInventoryItemData(notAchievedItems[Random.Range(0, notAchievedItems.Count)]));
                         GameplayItem.transform.localPosition = currentCardState.Position;
                         GameplayItem.transform.localEulerAngles = currentCardState.Rotation.eulerAngles;
                     }
@@ -1435,7 +1438,7 @@ namespace Solitaire
             {
                 ProfilesController.Instance.CurrentProfile.SetLevelData(ProfilesController.Instance.CurrentProfile.CurrentWorld, ProfilesController.Instance.CurrentProfile.CurrentLevel, true, currentStarsCount, true);
             }
-            else if (currentStarsCount == 0)
+            else if (currentStarsCount == 0 && CurrentLevelData.StarsCount == 0)
             {
                 ProfilesController.Instance.CurrentProfile.SetLevelData(ProfilesController.Instance.CurrentProfile.CurrentWorld, ProfilesController.Instance.CurrentProfile.CurrentLevel, true, 0, true);
             }
@@ -1556,7 +1559,7 @@ namespace Solitaire
             {
                 GameplayCard gameplayCard = CreateCard(ProfilesController.Instance.CurrentProfile.CollectedWildCards[i], true, false, true, CollectedWildCardPosition + new Vector3(25 * CardsInWildDeck.Count, 0, -0.2f * CardsInWildDeck.Count), Quaternion.Euler(new Vector3(0f, 0f, 0f)),
                    true);
-                gameplayCard.Layer = CardsInWildDeck.Count - 1;
+                gameplayCard.Layer = CardsInWildDeck.Count;
                 CardsInWildDeck.Add(gameplayCard);
             }
         }
@@ -3001,7 +3004,7 @@ namespace Solitaire
 
             if (tempCardsList.Count > 0)
             {
-                tempCardsList[UnityEngine.Random.Range(0, tempCardsList.Count - 1)].RemoveEffect(null, true);
+                tempCardsList[UnityEngine.Random.Range(0, tempCardsList.Count)].RemoveEffect(null, true);
             }
         }
 
@@ -3021,10 +3024,10 @@ namespace Solitaire
             Vector3 deckCardSpacing = DeckSize / Level.CardsInDeckCount;
             for (int i = 0; i < cardCount; i++)
             {
-                GameplayCard card = CreateCard(DeckCardPosition + deckCardSpacing * CardsInDeck.Count, Quaternion.Euler(Vector3.up * 180f), CardSuits.Clubs, CardValues.Ace, false, false, false, CardsInDeck.Count + i, false, true, true,
+                GameplayCard card = CreateCard(DeckCardPosition + deckCardSpacing * CardsInDeck.Count, Quaternion.Euler(Vector3.up * 180f), CardSuits.Clubs, CardValues.Ace, false, false, false, CardsInDeck.Count, false, true, true,
                 CardEffects.Blank, 0, CardEffects.Blank, 0);
-                card.Suit = (CardSuits)UnityEngine.Random.Range(0, 3);
-                card.Value = (CardValues)UnityEngine.Random.Range(1, 13);
+                card.Suit = (CardSuits)UnityEngine.Random.Range(0, 4);
+                card.Value = (CardValues)UnityEngine.Random.Range(1, 14);
                 card.PlayAnimation("Effective Emergence Deactive");
                 CardsInDeck.Add(card);
             }
@@ -3042,8 +3045,8 @@ namespace Solitaire
             }
             for (int i = 0; i < cardCount; i++)
             {
-                GameplayCard gameplayCard = tempCardsList[UnityEngine.Random.Range(0, tempCardsList.Count - 1)];
-                GameplayCard card = CreateCard(gameplayCard.transform.localPosition + Vector3.down * 25, gameplayCard.transform.localRotation, (CardSuits)UnityEngine.Random.Range(0, 3), (CardValues)UnityEngine.Random.Range(1, 13), gameplayCard.IsStatic, gameplayCard.IsWildCard, gameplayCard.IsActive, gameplayCard.Layer + 1, false, false, false,
+                GameplayCard gameplayCard = tempCardsList[UnityEngine.Random.Range(0, tempCardsList.Count)];
+                GameplayCard card = CreateCard(gameplayCard.transform.localPosition + Vector3.down * 25, gameplayCard.transform.localRotation, (CardSuits)UnityEngine.Random.Range(0, 4), (CardValues)UnityEngine.Random.Range(1, 14), gameplayCard.IsStatic, gameplayCard.IsWildCard, gameplayCard.IsActive, gameplayCard.Layer + 1, false, false, false,
                 CardEffects.Blank, 0, CardEffects.Blank, 0);
                 gameplayCard.TopLyingCards.Add(card);
                 card.IsPlayable = true;
@@ -3357,7 +3360,7 @@ namespace Solitaire
         {
             for (int i = 0; i < CardsOnThePlayingField.Count; i++)
             {
-                if (CardsOnThePlayingField[i].Effect != null)
+                if (CardsOnThePlayingField[i].TempEffect != null)
                 {
                     if ((int)CardsOnThePlayingField[i].TempEffect.Effect == value)
                     {
@@ -3417,7 +3420,7 @@ namespace Solitaire
         {
             for (int i = 0; i < CardsOnThePlayingField.Count; i++)
             {
-                if (CardsOnThePlayingField[i].Effect != null)
+                if (CardsOnThePlayingField[i].TempEffect != null)
                 {
                     if ((int)CardsOnThePlayingField[i].TempEffect.Effect == value)
                     {
@@ -3764,7 +3767,7 @@ namespace Solitaire
                 int currentCardIndex = 0;
                 try
                 {
-                    if (tempCards.Count > 1)
+                    if (tempCards.Count > 1 && tempCards.Exists(card => card.TempEffect == null))
                     {
                         do
                         {
@@ -4212,10 +4215,10 @@ namespace Solitaire
 
         public void FullscreenValueChange()
         {
-            Screen.SetResolution(1366, 768, !Screen.fullScreen);
+            ProfilesController.Instance.CurrentProfile.IsFullScreenEnable = !Screen.fullScreen;
+            Screen.SetResolution(1366, 768, ProfilesController.Instance.CurrentProfile.IsFullScreenEnable);
 
             AudioController.Instance.PlaySound(AudioKey.Click1);
-            ProfilesController.Instance.CurrentProfile.IsFullScreenEnable = Screen.fullScreen;
             ProfilesController.Instance.SaveProfilesData();
         }
 

@@ -59,6 +59,7 @@ namespace Solitaire
             Id = value.id;
             IsOpen = value.IsOpen;
             StarsCount = value.StarsCount;
+            WildCardsCollectedCount = value.WildCardsCollectedCount;
             IsPassed = value.IsPassed;
         }
     }

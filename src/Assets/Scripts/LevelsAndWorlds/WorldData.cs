@@ -91,8 +91,14 @@ namespace Solitaire
             IsOpen = value.IsOpen;
             for (int i = 0; i < value.LevelsData.Count; i++)
             {
-                LevelsData.Add(value.levelsData[i]);
+                LevelsData.Add(new LevelData(value.levelsData[i]));
             }
+            StarsCollectedCount = value.StarsCollectedCount;
+            CoinsCollectedCount = value.CoinsCollectedCount;
+            ItemsFoundCount = value.ItemsFoundCount;
+            DoneComboCount = value.DoneComboCount;
+            DoneComboOfCount = new Dictionary<int, int>(value.DoneComboOfCount);
+            SkillsUsedCount = value.SkillsUsedCount;
         }
     }
 }

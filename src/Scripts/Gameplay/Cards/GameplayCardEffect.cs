@@ -164,7 +164,7 @@ namespace Solitaire
 			CurrencyMovingObject currency = GameplayController.Instance.GetAvailableMovingObject();
 			currency.CurrentCurrency.Type = CurrencyTypes.Coins;
 			currency.CurrentCurrency.Quantity = 20;
-			currency.transform.localPosition = transform.position;
+			currency.transform.position = transform.position;
 
 			currency.BufferFinishPosition = GameplayController.Instance.CardsParentObject.transform.InverseTransformPoint(GameplayController.Instance.CurrencyPanels[0].CurrencyIconImage.transform.position);
 			currency.Initialize(GameplayController.Instance.CurrencyPanels[0].CurrencyIconImage.sprite, "Gameplay", 2, Vector3.one, Vector2.one * 70);
@@ -209,7 +209,7 @@ namespace Solitaire
 
 				if(cardParent != null)
 				{
-					GameplayCard card = GameplayController.Instance.CreateCard(cardParent.transform.localPosition + Vector3.down * 25, cardParent.transform.localRotation, (CardSuits)Random.Range(0, 3), (CardValues)Random.Range(1, 13), cardParent.IsStatic, cardParent.IsWildCard, cardParent.IsActive, cardParent.Layer + 1, false, false, false, CardEffects.Blank, 0);
+					GameplayCard card = GameplayController.Instance.CreateCard(cardParent.transform.localPosition + Vector3.down * 25, cardParent.transform.localRotation, (CardSuits)Random.Range(0, 4), (CardValues)Random.Range(1, 14), cardParent.IsStatic, cardParent.IsWildCard, cardParent.IsActive, cardParent.Layer + 1, false, false, false, CardEffects.Blank, 0);
 					cardParent.TopLyingCards.Add(card);
 					cardParent.IsActive = false;
 					card.IsPlayable = true;

@@ -96,7 +96,7 @@ namespace Solitaire
 			CurrencyMovingObject currency = GameplayController.Instance.GetAvailableMovingObject();
 			currency.CurrentCurrency.Type = CurrencyTypes.Coins;
 			currency.CurrentCurrency.Quantity = GameplayController.Instance.Buffs.Contains(12) ? 100 : 50;
-			currency.transform.localPosition = transform.position;
+			currency.transform.position = transform.position;
 
 			currency.BufferFinishPosition = GameplayController.Instance.CardsParentObject.transform.InverseTransformPoint(GameplayController.Instance.CurrencyPanels[0].CurrencyIconImage.transform.position);
 			currency.Initialize(GameplayController.Instance.CurrencyPanels[0].CurrencyIconImage.sprite, "Gameplay", 2, Vector3.one, Vector2.one * 70);
@@ -115,9 +115,9 @@ namespace Solitaire
 
 			for(int i = 0; i < cardCount; i++)
 			{
-				GameplayCard card = GameplayController.Instance.CreateCard(GameplayController.Instance.DeckCardPosition + cardChange * GameplayController.Instance.CardsInDeck.Count, Quaternion.Euler(Vector3.up * 180), CardSuits.Clubs, CardValues.Ace, false, false, false, GameplayController.Instance.CardsInDeck.Count + i, false, true, true, CardEffects.Blank, 0);
-				card.Suit = (CardSuits)Random.Range(0, 3);
-				card.Value = (CardValues)Random.Range(1, 13);
+				GameplayCard card = GameplayController.Instance.CreateCard(GameplayController.Instance.DeckCardPosition + cardChange * GameplayController.Instance.CardsInDeck.Count, Quaternion.Euler(Vector3.up * 180), CardSuits.Clubs, CardValues.Ace, false, false, false, GameplayController.Instance.CardsInDeck.Count, false, true, true, CardEffects.Blank, 0);
+				card.Suit = (CardSuits)Random.Range(0, 4);
+				card.Value = (CardValues)Random.Range(1, 14);
 				card.PlayAnimation("Effective Emergence Deactive");
 
 				GameplayController.Instance.CardsInDeck.Add(card);
