@@ -184,7 +184,7 @@ namespace Solitaire.Tests
         }
 
         [Fact]
-        public void ATemporaryEffectComesOnACardAndAppliesWhenItIsTaken()
+        public async Task ATemporaryEffectComesOnACardAndAppliesWhenItIsTaken()
         {
             Level(1, 14, wildCards: 1);
             Player.Run(36f);
@@ -218,7 +218,8 @@ namespace Solitaire.Tests
             active.ForEach(c => Controller.DisableFocrceClickToCardsOntThePlayingFieldWithTempEffect((int)c.TempEffect.Effect));
             Assert.All(active, c => Assert.False(c.IsForceClick));
             // the next temporary effect finds every active card with one already: the game goes on
-            Assert.True(Task.Run(() => Player.Run(34f)).Wait(TimeSpan.FromSeconds(60)), "the game hangs");
+            Task run = Task.Run(() => Player.Run(34f));
+            Assert.True(await Task.WhenAny(run, Task.Delay(TimeSpan.FromSeconds(60))) == run, "the game hangs");
         }
 
         [Fact]
