@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
 using System.Threading.Tasks;
 using Solitaire.Host;
@@ -163,6 +164,23 @@ namespace Solitaire.Tests
             Assert.Same(dublicat, Top);
             Assert.Equal(field - 1, Controller.CardsOnThePlayingField.Count);
             Assert.Contains(Controller.CardsOnThePlayingField, card => card.Suit == dublicat.Suit && card.Value == dublicat.Value);
+
+            // a level's card with an extra effect keeps its main effect, and the extra one beside it
+            string data = Application.dataPath;
+            Application.dataPath = Directory.CreateTempSubdirectory("solitaire").FullName;
+            Directory.CreateDirectory(Application.dataPath + "/Resources/Levels/World 1");
+            File.WriteAllText(Application.dataPath + "/Resources/Levels/World 1/Level 1.xml", "<GameplayLevel><CardsInDeckCount>20</CardsInDeckCount><CardsStates><GameplayCardState><Effect>Coins</Effect><ExtraEffect>Dublicat</ExtraEffect></GameplayCardState></CardsStates></GameplayLevel>");
+            try
+            {
+                Level(1, 1);
+            }
+            finally
+            {
+                Application.dataPath = data;
+            }
+            GameplayCard both = Controller.CardsOnThePlayingField.Single();
+            Assert.Equal(CardEffects.Coins, both.Effect.Effect);
+            Assert.Equal(CardEffects.Dublicat, both.ExtraEffect.Effect);
         }
 
         [Fact]
@@ -262,6 +280,7 @@ namespace Solitaire.Tests
             // a burn card fits as any card: it burns the collection's top card and stays on the field
             Level(1, 6, wildCards: 1);
             GameplayCard first = Top, burn = Controller.CardsOnThePlayingField.Single(c => c.Effect != null);
+            burn.CreateTempEffect(CardTempEffects.Coins);
             Take(Controller.CardsInWildDeck.Last());
             Take(burn);
             Player.Run(1f);
@@ -269,6 +288,11 @@ namespace Solitaire.Tests
             Assert.Equal(first.Value, Controller.CurrentCardValue);
             Assert.Null(burn.Effect);
             Assert.Contains(burn, Controller.CardsOnThePlayingField);
+            // its temporary effect is applied there; the next one it gets lasts its own 35 seconds
+            Assert.Null(burn.TempEffect);
+            burn.CreateTempEffect(CardTempEffects.Coins);
+            Player.Run(34f);
+            Assert.NotNull(burn.TempEffect);
 
             // the chain counts down the cards taken in a row; a draw from the deck starts it again
             Level(1, 9, wildCards: 4);
