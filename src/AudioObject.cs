@@ -1,4 +1,3 @@
-using Solitaire;
 using System;
 using UnityEngine;
 
