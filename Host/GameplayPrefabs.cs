@@ -51,7 +51,7 @@ namespace Solitaire.Host
             Off(card.LayerBackText);
             Off(card.LayerFrontText);
             card.ArrowObject = Off(B.Sprite("Arrow", card.transform, "Textures/Cards/Card Arrow"));
-            card.Rigibody = card.gameObject.AddComponent<Rigidbody2D>();
+            card.Rigidbody = card.gameObject.AddComponent<Rigidbody2D>();
             card.Animator = card.gameObject.AddComponent<Animator>();
             // Enable and Rotate end with the face up, Disable with the face down; the disappearances remove the card
             card.Animator.AddClip("Enable", Constants.CardRotationTime, a => Face(a, 0f));

@@ -31,8 +31,8 @@ namespace Solitaire.Host
             c.Currencies = new List<Currency>();
             c.Buffs = new List<int>();
             c.Debuffs = new List<int>();
-            c.ObjectiveAchivedCount = -1;
-            c.MiniMalComboSize = 3;
+            c.ObjectiveAchievedCount = -1;
+            c.MinimalComboSize = 3;
             c.CardsParentObject = cards.gameObject;
             c.CardPrefab = Resources.Load<GameObject>(GameplayPrefabs.Card);
             // The deck is one pile (a spread by DeckSize / deck count would end card moves off their target)
@@ -204,11 +204,11 @@ namespace Solitaire.Host
             Transform worldObjectives = c.WorldObjectivesWindowObject.transform;
             Label(worldObjectives, "objectives_txt");
             c.ObjectivesTexts = new List<TMP_Text>();
-            c.StrikethroughtObjects = new List<GameObject>();
+            c.StrikethroughObjects = new List<GameObject>();
             for (int i = Enumerable.Range(1, Game.Instance.WorldCount).Max(w => Game.Instance.GetWorldObjective(w).Objectives.Count); i > 0; i--)
             {
                 c.ObjectivesTexts.Add(B.Text("Objective Text", worldObjectives));
-                c.StrikethroughtObjects.Add(GameplayPrefabs.Off(B.Image("Strikethrough", c.ObjectivesTexts.Last().transform, "Textures/UI/Strikethrough")));
+                c.StrikethroughObjects.Add(GameplayPrefabs.Off(B.Image("Strikethrough", c.ObjectivesTexts.Last().transform, "Textures/UI/Strikethrough")));
             }
             Label(B.Button("OK Button", worldObjectives, () => c.EnableWorlObjectivesWindow(false)).transform, "ok_txt");
 

@@ -52,7 +52,7 @@ namespace Solitaire.Host
                 level.ReadyIconSprite = Resources.Load<Sprite>("Textures/Map/Level Ready");
                 level.DoneIconSprite = Resources.Load<Sprite>("Textures/Map/Level Done");
                 level.ItemIconObject = Build.Image("Item", level.transform, "Textures/Map/Item Icon").gameObject;
-                level.LeveText = Build.Text("Text", level.transform);
+                level.LevelText = Build.Text("Text", level.transform);
                 level.StarsObjects = new List<GameObject>();
                 for (int s = 1; s <= 3; s++)
                 {

@@ -125,10 +125,10 @@ namespace Solitaire
         //Effect to pul that button
         public IEnumerator Pulsate()
         {
-            bool temp = true;
+            bool growing = true;
             while (true)
             {
-                if (temp)
+                if (growing)
                 {
                     if (gameObject.transform.localScale != new Vector3(1.1f, 1.1f, 1.1f))
                     {
@@ -136,7 +136,7 @@ namespace Solitaire
                     }
                     else
                     {
-                        temp = false;
+                        growing = false;
                     }
                 }
                 else
@@ -147,7 +147,7 @@ namespace Solitaire
                     }
                     else
                     {
-                        temp = true;
+                        growing = true;
                     }
                 }
                 yield return null;

@@ -19,7 +19,7 @@ namespace Solitaire
 
         public string Key { get => key; set => key = value; }
         public TMP_Text LocalizableText { get => localizableText; set => localizableText = value; }
-        public bool ToLowe { get => toLower; set => toLower = value; }
+        public bool ToLower { get => toLower; set => toLower = value; }
 
         void Start()
         {
@@ -31,7 +31,7 @@ namespace Solitaire
         {
             string text = Localizator.GetText(Key);
 
-            if (ToLowe)
+            if (ToLower)
                 text = text.ToLower();
 
             if (LocalizableText != null)

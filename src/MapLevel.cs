@@ -31,7 +31,7 @@ namespace Solitaire
         public Sprite ReadyIconSprite { get => readyIconSprite; set => readyIconSprite = value; }
         public Sprite DoneIconSprite { get => doneIconSprite; set => doneIconSprite = value; }
         public GameObject ItemIconObject { get => itemIconObject; set => itemIconObject = value; }
-        public TMP_Text LeveText { get => levelText; set => levelText = value; }
+        public TMP_Text LevelText { get => levelText; set => levelText = value; }
         public List<GameObject> StarsObjects { get => starsObjects; set => starsObjects = value; }
         public bool Available { get => available; set => available = value; }
 
@@ -62,7 +62,7 @@ namespace Solitaire
             if (!Available)
             {
                 MainImage.sprite = LockIconSprite;
-                LeveText.gameObject.SetActive(false);
+                LevelText.gameObject.SetActive(false);
 
                 for (int i = 0; i < StarsObjects.Count; i++)
                     StarsObjects[i].SetActive(false);
@@ -72,8 +72,8 @@ namespace Solitaire
                 if (LevelData.IsPassed)//If this level is already passed -> it gets the done icon
                 {
                     MainImage.sprite = DoneIconSprite;
-                    LeveText.text = Id.ToString();
-                    LeveText.gameObject.SetActive(true);
+                    LevelText.text = Id.ToString();
+                    LevelText.gameObject.SetActive(true);
 
                     for (int i = 0; i < StarsObjects.Count; i++)
                         StarsObjects[i].SetActive(false);
@@ -84,8 +84,8 @@ namespace Solitaire
                 else//This level jut not passed
                 {
                     MainImage.sprite = ReadyIconSprite;
-                    LeveText.text = Id.ToString();
-                    LeveText.gameObject.SetActive(true);
+                    LevelText.text = Id.ToString();
+                    LevelText.gameObject.SetActive(true);
 
                     for (int i = 0; i < StarsObjects.Count; i++)
                         StarsObjects[i].SetActive(false);
@@ -94,8 +94,8 @@ namespace Solitaire
             else//All levels that already passed
             {
                 MainImage.sprite = DoneIconSprite;
-                LeveText.text = Id.ToString();
-                LeveText.gameObject.SetActive(true);
+                LevelText.text = Id.ToString();
+                LevelText.gameObject.SetActive(true);
 
                 for (int i = 0; i < StarsObjects.Count; i++)
                     StarsObjects[i].SetActive(false);

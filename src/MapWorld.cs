@@ -43,7 +43,7 @@ namespace Solitaire
             WorldObjective worldObjective = Game.Instance.GetWorldObjective(id);
 
             int starsCount = 0;
-            int completedOBjectivesCount = 0;
+            int completedObjectivesCount = 0;
             Available = worldData.IsOpen;
 
             //Update this world references
@@ -55,22 +55,22 @@ namespace Solitaire
                 if (worldObjective.Objectives[i].Type == ObjectiveTypes.CollectStars)
                 {
                     if (worldObjective.Objectives[i].Achieved(worldData.StarsCollectedCount, 0))
-                        completedOBjectivesCount++;
+                        completedObjectivesCount++;
                 }
                 else if (worldObjective.Objectives[i].Type == ObjectiveTypes.CollectCoins)
                 {
                     if (worldObjective.Objectives[i].Achieved(worldData.CoinsCollectedCount, 0))
-                        completedOBjectivesCount++;
+                        completedObjectivesCount++;
                 }
                 else if (worldObjective.Objectives[i].Type == ObjectiveTypes.FindItems)
                 {
                     if (worldObjective.Objectives[i].Achieved(worldData.ItemsFoundCount, 0))
-                        completedOBjectivesCount++;
+                        completedObjectivesCount++;
                 }
                 else if (worldObjective.Objectives[i].Type == ObjectiveTypes.MakeCombo)
                 {
                     if (worldObjective.Objectives[i].Achieved(worldData.DoneComboCount, 0))
-                        completedOBjectivesCount++;
+                        completedObjectivesCount++;
                 }
                 else if (worldObjective.Objectives[i].Type == ObjectiveTypes.MakeComboOf)
                 {
@@ -86,12 +86,12 @@ namespace Solitaire
                     }
 
                     if (worldObjective.Objectives[i].Achieved(counter, worldObjective.Objectives[i].ExtraParameter))
-                        completedOBjectivesCount++;
+                        completedObjectivesCount++;
                 }
                 else if (worldObjective.Objectives[i].Type == ObjectiveTypes.UseSkills)
                 {
                     if (worldObjective.Objectives[i].Achieved(worldData.SkillsUsedCount, 0))
-                        completedOBjectivesCount++;
+                        completedObjectivesCount++;
                 }
             }
 
@@ -103,7 +103,7 @@ namespace Solitaire
 
             WorldNameText.text = Localizator.GetRegexText("world_window_name", "%s", id.ToString());
             StarsCountText.text = starsCount + "/120";
-            ObjectivesCountText.text = completedOBjectivesCount + "/" + worldObjective.Objectives.Count;
+            ObjectivesCountText.text = completedObjectivesCount + "/" + worldObjective.Objectives.Count;
         }
 
         //Action when player clicks this button

@@ -159,7 +159,7 @@ namespace Solitaire.Tests
             Load("Gameplay");
             Player.Run(3f);
             Click("Canvas/Objectives Button");
-            Assert.Single(GameplayController.Instance.StrikethroughtObjects, o => o.activeSelf);
+            Assert.Single(GameplayController.Instance.StrikethroughObjects, o => o.activeSelf);
         }
 
         [Fact]

@@ -426,7 +426,7 @@ namespace Solitaire.Tests
             Player.Run(1f);
 
             Assert.NotNull(Fitting);
-            Assert.Equal(5, Profile.GetSkillCooldonwTimeWithId(1));
+            Assert.Equal(5, Profile.GetSkillCooldownTimeWithId(1));
             Assert.Equal(1, Profile.GetWorldData(1).SkillsUsedCount);
             // a card taken later the skill shows its cooldown with its not active icon
             Take(Fitting);

@@ -239,11 +239,11 @@ namespace Solitaire
 
         public IEnumerator Pulsate()
         {
-            bool temp = true;
+            bool growing = true;
 
             while (true)
             {
-                if (temp)
+                if (growing)
                 {
                     if (gameObject.transform.localScale != new Vector3(1.1f, 1.1f, 1.1f))
                     {
@@ -251,7 +251,7 @@ namespace Solitaire
                     }
                     else
                     {
-                        temp = false;
+                        growing = false;
                     }
                 }
                 else
@@ -262,7 +262,7 @@ namespace Solitaire
                     }
                     else
                     {
-                        temp = true;
+                        growing = true;
                     }
                 }
 

@@ -41,9 +41,9 @@ namespace Solitaire
             }
 
             StopAllCoroutines();
-            StartCoroutine(MoveToTarge(targetPosition, time, finishScale, finishSize, finishMoveAction));
+            StartCoroutine(MoveToTarget(targetPosition, time, finishScale, finishSize, finishMoveAction));
         }
-        private IEnumerator MoveToTarge(Vector3 targetPosition, float time, Vector3 finishScale, Vector2 finishSize, UnityAction finishMoveAction)
+        private IEnumerator MoveToTarget(Vector3 targetPosition, float time, Vector3 finishScale, Vector2 finishSize, UnityAction finishMoveAction)
         {
             IsMove = true;
 

@@ -106,7 +106,7 @@ namespace Solitaire
         public GameObject CardExtraSelectionBorderObject { get { return cardExtraSelectionBorderObject; } set { cardExtraSelectionBorderObject = value; } }
         public GameObject CardLockerObject { get { return cardLockerObject; } set { cardLockerObject = value; } }
 
-        public Rigidbody2D Rigibody { get { return rigibody; } set { rigibody = value; } }
+        public Rigidbody2D Rigidbody { get { return rigibody; } set { rigibody = value; } }
 
         public GameObject EffectsParentObject { get { return effectsParentObject; } set { effectsParentObject = value; } }
 
@@ -331,16 +331,16 @@ namespace Solitaire
                     break;
 
                 case CardEffects.Dublicat:
-                    GameObject duplicatGameObject = Instantiate(Resources.Load<GameObject>("Prefabs/Card Effects/Card Effect " + Convert.ToInt32(effect) + " Type " + ProfilesController.Instance.CurrentProfile.CurrentWorld));
-                    duplicatGameObject.transform.SetParent(EffectsParentObject.transform);
-                    duplicatGameObject.transform.localScale = Vector3.one;
-                    duplicatGameObject.transform.localPosition = Vector3.zero;
-                    duplicatGameObject.transform.localEulerAngles = Vector3.zero;
+                    GameObject duplicateGameObject = Instantiate(Resources.Load<GameObject>("Prefabs/Card Effects/Card Effect " + Convert.ToInt32(effect) + " Type " + ProfilesController.Instance.CurrentProfile.CurrentWorld));
+                    duplicateGameObject.transform.SetParent(EffectsParentObject.transform);
+                    duplicateGameObject.transform.localScale = Vector3.one;
+                    duplicateGameObject.transform.localPosition = Vector3.zero;
+                    duplicateGameObject.transform.localEulerAngles = Vector3.zero;
 
-                    GameplayCardEffect duplicatCardEffect = duplicatGameObject.GetComponent<GameplayCardEffect>();
-                    duplicatCardEffect.Initialize(effect, effectParameter, this);
+                    GameplayCardEffect duplicateCardEffect = duplicateGameObject.GetComponent<GameplayCardEffect>();
+                    duplicateCardEffect.Initialize(effect, effectParameter, this);
 
-                    Effect = duplicatCardEffect;
+                    Effect = duplicateCardEffect;
 
                     break;
 
@@ -361,13 +361,13 @@ namespace Solitaire
                     break;
 
                 default:
-                    GameObject gameObject = Instantiate(Resources.Load<GameObject>("Prefabs/Card Effects/Card Effect " + Convert.ToInt32(effect)));
-                    gameObject.transform.SetParent(EffectsParentObject.transform);
-                    gameObject.transform.localScale = Vector3.one;
-                    gameObject.transform.localPosition = Vector3.zero;
-                    gameObject.transform.localEulerAngles = Vector3.zero;
+                    GameObject effectObject = Instantiate(Resources.Load<GameObject>("Prefabs/Card Effects/Card Effect " + Convert.ToInt32(effect)));
+                    effectObject.transform.SetParent(EffectsParentObject.transform);
+                    effectObject.transform.localScale = Vector3.one;
+                    effectObject.transform.localPosition = Vector3.zero;
+                    effectObject.transform.localEulerAngles = Vector3.zero;
 
-                    GameplayCardEffect cardEffect = gameObject.GetComponent<GameplayCardEffect>();
+                    GameplayCardEffect cardEffect = effectObject.GetComponent<GameplayCardEffect>();
                     cardEffect.Initialize(effect, effectParameter, this);
 
                     Effect = cardEffect;
@@ -380,13 +380,13 @@ namespace Solitaire
         {
             if (effect != CardTempEffects.Blank)
             {
-                GameObject gameObject = Instantiate(Resources.Load<GameObject>("Prefabs/Card Temp Effects/Card Temp Effect"));
-                gameObject.transform.SetParent(EffectsParentObject.transform);
-                gameObject.transform.localScale = Vector3.one;
-                gameObject.transform.localPosition = Vector3.zero;
-                gameObject.transform.localEulerAngles = Vector3.zero;
+                GameObject effectObject = Instantiate(Resources.Load<GameObject>("Prefabs/Card Temp Effects/Card Temp Effect"));
+                effectObject.transform.SetParent(EffectsParentObject.transform);
+                effectObject.transform.localScale = Vector3.one;
+                effectObject.transform.localPosition = Vector3.zero;
+                effectObject.transform.localEulerAngles = Vector3.zero;
 
-                GameplayCardTempEffect cardEffect = gameObject.GetComponent<GameplayCardTempEffect>();
+                GameplayCardTempEffect cardEffect = effectObject.GetComponent<GameplayCardTempEffect>();
                 cardEffect.Initialize(effect, this);
 
                 TempEffect = cardEffect;
@@ -555,9 +555,9 @@ namespace Solitaire
 
             if(force)
             {
-                Rigibody.simulated = false;
+                Rigidbody.simulated = false;
                 transform.localPosition = new Vector3(transform.localPosition.x, transform.localPosition.y, position.z);
-                Rigibody.simulated = true;
+                Rigidbody.simulated = true;
             }
 
             Vector3 tempBasePosition = transform.localPosition;
@@ -566,16 +566,16 @@ namespace Solitaire
 
             while (transform.localPosition != tempTargetPosition)
             {
-                if (Rigibody.simulated)
+                if (Rigidbody.simulated)
                 {
-                    Rigibody.simulated = false;
+                    Rigidbody.simulated = false;
                 }
                 transform.localPosition = Vector3.Lerp(tempBasePosition, tempTargetPosition, currentMoveTime / time);
                 currentMoveTime += Time.deltaTime;
                 yield return null;
             }
 
-            Rigibody.simulated = true;
+            Rigidbody.simulated = true;
             IsMove = false;
 
             if (finishMoveAction != null)
@@ -598,9 +598,9 @@ namespace Solitaire
 
                 while (transform.localPosition != tempTargetPosition)
                 {
-                    if (Rigibody.simulated)
+                    if (Rigidbody.simulated)
                     {
-                        Rigibody.simulated = false;
+                        Rigidbody.simulated = false;
                     }
                     transform.localPosition = Vector3.Lerp(tempBasePosition, tempTargetPosition, currentMoveTime / time);
                     currentMoveTime += Time.deltaTime;
@@ -608,7 +608,7 @@ namespace Solitaire
                 }
             }
 
-            Rigibody.simulated = true;
+            Rigidbody.simulated = true;
             IsMove = false;
 
             if (finishMoveAction != null)
@@ -625,9 +625,9 @@ namespace Solitaire
 
             if (force)
             {
-                Rigibody.simulated = false;
+                Rigidbody.simulated = false;
                 transform.localPosition = new Vector3(transform.localPosition.x, transform.localPosition.y, position.z);
-                Rigibody.simulated = true;
+                Rigidbody.simulated = true;
             }
 
             Vector3 tempBasePosition = transform.localPosition;
@@ -638,16 +638,16 @@ namespace Solitaire
 
             while (transform.localPosition != tempTargetPosition)
             {
-                if (Rigibody.simulated)
+                if (Rigidbody.simulated)
                 {
-                    Rigibody.simulated = false;
+                    Rigidbody.simulated = false;
                 }
                 transform.localPosition = Vector3.Lerp(tempBasePosition, tempTargetPosition, currentMoveTime / time);
                 currentMoveTime += Time.deltaTime;
                 yield return null;
             }
 
-            Rigibody.simulated = true;
+            Rigidbody.simulated = true;
             IsMove = false;
 
             if (finishMoveAction != null)
@@ -667,16 +667,16 @@ namespace Solitaire
 
             while (transform.rotation.eulerAngles != tempTargetRotation.eulerAngles)
             {
-                if (Rigibody.simulated)
+                if (Rigidbody.simulated)
                 {
-                    Rigibody.simulated = false;
+                    Rigidbody.simulated = false;
                 }
                 transform.rotation = Quaternion.Lerp(transform.rotation, tempTargetRotation, currentTime / time);
                 currentTime += Time.deltaTime;
                 yield return null;
             }
 
-            Rigibody.simulated = true;
+            Rigidbody.simulated = true;
             IsMove = false;
 
             if (finishRotateAction != null)
@@ -696,16 +696,16 @@ namespace Solitaire
 
             while (transform.rotation.eulerAngles != tempTargetRotation.eulerAngles)
             {
-                if (Rigibody.simulated)
+                if (Rigidbody.simulated)
                 {
-                    Rigibody.simulated = false;
+                    Rigidbody.simulated = false;
                 }
                 transform.rotation = Quaternion.Lerp(transform.rotation, tempTargetRotation, currentTime / time);
                 currentTime += Time.deltaTime;
                 yield return null;
             }
 
-            Rigibody.simulated = true;
+            Rigidbody.simulated = true;
             IsMove = false;
 
             if (finishRotateAction != null)
@@ -727,9 +727,9 @@ namespace Solitaire
 
                 while (transform.rotation.eulerAngles != tempTargetRotation.eulerAngles)
                 {
-                    if (Rigibody.simulated)
+                    if (Rigidbody.simulated)
                     {
-                        Rigibody.simulated = false;
+                        Rigidbody.simulated = false;
                     }
                     transform.rotation = Quaternion.Lerp(transform.rotation, tempTargetRotation, currentTime / time);
                     currentTime += Time.deltaTime;
@@ -737,7 +737,7 @@ namespace Solitaire
                 }
             }
 
-            Rigibody.simulated = true;
+            Rigidbody.simulated = true;
             IsMove = false;
 
             if (finishRotateAction != null)
@@ -759,9 +759,9 @@ namespace Solitaire
 
                 while (transform.rotation.eulerAngles != tempTargetRotation.eulerAngles)
                 {
-                    if (Rigibody.simulated)
+                    if (Rigidbody.simulated)
                     {
-                        Rigibody.simulated = false;
+                        Rigidbody.simulated = false;
                     }
                     transform.rotation = Quaternion.Lerp(transform.rotation, tempTargetRotation, currentTime / time);
                     currentTime += Time.deltaTime;
@@ -769,7 +769,7 @@ namespace Solitaire
                 }
             }
 
-            Rigibody.simulated = true;
+            Rigidbody.simulated = true;
             IsMove = false;
 
             if (finishRotateAction != null)

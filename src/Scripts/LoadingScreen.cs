@@ -6,7 +6,7 @@ namespace Solitaire
     public class LoadingScreen : MonoBehaviour
     {
         #region Static fields
-        private static LoadingScreen instnace = null;
+        private static LoadingScreen instance = null;
         #endregion
 
         #region Other fields
@@ -39,11 +39,11 @@ namespace Solitaire
         {
             get
             {
-                return instnace;
+                return instance;
             }
             set
             {
-                instnace = value;
+                instance = value;
             }
         }
         public AsyncOperation AsyncLoading

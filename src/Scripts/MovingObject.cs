@@ -181,7 +181,7 @@ namespace Solitaire
 
         public void MoveTo()
         {
-            StartCoroutine(MoveToTarge(DefaultFinishPosition, DefaultTime, DefaultFinishScale, delegate { DefaultFinishMoveEvent.Invoke(); }));
+            StartCoroutine(MoveToTarget(DefaultFinishPosition, DefaultTime, DefaultFinishScale, delegate { DefaultFinishMoveEvent.Invoke(); }));
         }
         public void MoveTo(bool resetToStartPosition)
         {
@@ -190,16 +190,16 @@ namespace Solitaire
                 transform.localPosition = DefaultStartPosition;
             }
 
-            StartCoroutine(MoveToTarge(DefaultFinishPosition, DefaultTime, DefaultFinishScale, delegate { DefaultFinishMoveEvent.Invoke(); }));
+            StartCoroutine(MoveToTarget(DefaultFinishPosition, DefaultTime, DefaultFinishScale, delegate { DefaultFinishMoveEvent.Invoke(); }));
         }
         public void MoveTo(Vector3 targetPosition, float time, Vector3 finishScale, Vector2 finishSize, UnityAction finishMoveAction)
         {
             transform.localScale = Vector3.one;
 
             StopAllCoroutines();
-            StartCoroutine(MoveToTarge(targetPosition, time, finishScale, finishSize, finishMoveAction));
+            StartCoroutine(MoveToTarget(targetPosition, time, finishScale, finishSize, finishMoveAction));
         }
-        private IEnumerator MoveToTarge(Vector3 targetPosition, float time, Vector3 finishScale, Vector2 finishSize, UnityAction finishMoveAction)
+        private IEnumerator MoveToTarget(Vector3 targetPosition, float time, Vector3 finishScale, Vector2 finishSize, UnityAction finishMoveAction)
         {
             IsMove = true;
 
@@ -230,7 +230,7 @@ namespace Solitaire
 
             gameObject.SetActive(false);
         }
-        private IEnumerator MoveToTarge(Vector3 targetPosition, float time, Vector3 finishScale, UnityAction finishMoveAction)
+        private IEnumerator MoveToTarget(Vector3 targetPosition, float time, Vector3 finishScale, UnityAction finishMoveAction)
         {
             IsMove = true;
 

@@ -139,7 +139,7 @@ namespace Solitaire
         public void Initialize(SkillData skillData)
         {
             SkillData = skillData;
-            CurrentCooldownTime = ProfilesController.Instance.CurrentProfile.GetSkillCooldonwTimeWithId(SkillData.Id);
+            CurrentCooldownTime = ProfilesController.Instance.CurrentProfile.GetSkillCooldownTimeWithId(SkillData.Id);
 
             ResetState(false);
         }
@@ -152,7 +152,7 @@ namespace Solitaire
         public void Initialize(SkillData skillData, UnityAction usingAction)
         {
             SkillData = skillData;
-            CurrentCooldownTime = ProfilesController.Instance.CurrentProfile.GetSkillCooldonwTimeWithId(SkillData.Id);
+            CurrentCooldownTime = ProfilesController.Instance.CurrentProfile.GetSkillCooldownTimeWithId(SkillData.Id);
 
             UsingEvent.MainEvent.AddListener(usingAction);
 
@@ -334,7 +334,7 @@ namespace Solitaire
         /// <returns>The animation with delay.</returns>
         /// <param name="name">Name.</param>
         /// <param name="delay">Delay.</param>
-        public System.Collections.IEnumerator PlaAnimationWithDelay(string name, float delay)
+        public System.Collections.IEnumerator PlayAnimationWithDelay(string name, float delay)
         {
             yield return new WaitForSeconds(delay);
             PlayAnimation(name);
@@ -393,7 +393,7 @@ namespace Solitaire
                 Game.Instance.AnyWindowActive == false || IsForceClick)
             {
                 StopAllCoroutines();
-                StartCoroutine(PlaAnimationWithDelay("Select", 0.25f));
+                StartCoroutine(PlayAnimationWithDelay("Select", 0.25f));
             }
         }
 

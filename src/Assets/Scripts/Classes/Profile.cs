@@ -174,7 +174,7 @@ namespace Solitaire
         }
         public List<WorldData> WorldsData { get => worldsData; set => worldsData = value; }
         public List<GameplayCardState> CollectedWildCards { get => collectedWildCards; set => collectedWildCards = value; }
-        public List<int> SkillsCooldonwTime { get => skillsCooldownTime; set => skillsCooldownTime = value; }
+        public List<int> SkillsCooldownTime { get => skillsCooldownTime; set => skillsCooldownTime = value; }
         public List<int> ClothedItemsIds { get => clothedItemsIds; set => clothedItemsIds = value; }
         public List<AchievedObject> CollectedItems { get => collectedItems; set => collectedItems = value; }
         public List<AchievedObject> ComicsShowedStates { get => comicsShowedStates; set => comicsShowedStates = value; }
@@ -401,16 +401,16 @@ namespace Solitaire
             }
         }
 
-        public void SetWorldStarsCollectedCount(int id, int starsCout)
+        public void SetWorldStarsCollectedCount(int id, int starsCount)
         {
-            GetWorldData(id).StarsCollectedCount = starsCout;
+            GetWorldData(id).StarsCollectedCount = starsCount;
 
             ProfilesController.Instance.SaveProfilesData();
         }
 
-        public void SetWorldCoinsCollectedCount(int id, int coinsCout)
+        public void SetWorldCoinsCollectedCount(int id, int coinsCount)
         {
-            GetWorldData(id).CoinsCollectedCount = coinsCout;
+            GetWorldData(id).CoinsCollectedCount = coinsCount;
 
             ProfilesController.Instance.SaveProfilesData();
         }
@@ -490,11 +490,11 @@ namespace Solitaire
             }
         }
 
-        public int GetSkillCooldonwTimeWithId(int id)
+        public int GetSkillCooldownTimeWithId(int id)
         {
             try
             {
-                return SkillsCooldonwTime[id - 1];
+                return SkillsCooldownTime[id - 1];
             }
             catch
             {
@@ -506,7 +506,7 @@ namespace Solitaire
         {
             try
             {
-                SkillsCooldonwTime[id - 1] = value;
+                SkillsCooldownTime[id - 1] = value;
 
                 ProfilesController.Instance.SaveProfilesData();
             }
@@ -535,7 +535,7 @@ namespace Solitaire
             }
         }
 
-        public void IncreaseColledctedWildCardsInLevelsCount(int worldId, int levelId)
+        public void IncreaseCollectedWildCardsInLevelsCount(int worldId, int levelId)
         {
             try
             {

@@ -516,7 +516,7 @@ namespace Solitaire
             set { currencies = value; }
         }
 
-        public int ObjectiveAchivedCount
+        public int ObjectiveAchievedCount
         {
             get { return objectiveAchivedCount; }
             set { objectiveAchivedCount = value; }
@@ -533,7 +533,7 @@ namespace Solitaire
             get { return comboCollected; }
             set 
             {
-                if (value >= MiniMalComboSize) 
+                if (value >= MinimalComboSize) 
                 {
                     if (!ComboShowed)
                     {
@@ -570,15 +570,15 @@ namespace Solitaire
                     }
                 }
                 comboCollected = value;
-                if (Debuffs.Contains(9) && comboCollected > MiniMalComboSize + 10)
+                if (Debuffs.Contains(9) && comboCollected > MinimalComboSize + 10)
                 {
-                    comboCollected = MiniMalComboSize + 10;
+                    comboCollected = MinimalComboSize + 10;
                 }
                 if (ComboCollected > MaxComboCollected)
                 {
                     MaxComboCollected = ComboCollected;
                 }
-                ComboFilledImage.fillAmount = (0.05f * (comboCollected - MiniMalComboSize)); 
+                ComboFilledImage.fillAmount = (0.05f * (comboCollected - MinimalComboSize)); 
             }
         }
 
@@ -718,7 +718,7 @@ namespace Solitaire
             set { collectedWildCardPosition = value; }
         }
 
-        public int MiniMalComboSize
+        public int MinimalComboSize
         {
             get { return minimalComboSize; }
             set { minimalComboSize = value; }
@@ -1036,7 +1036,7 @@ namespace Solitaire
             set { objectivesTexts = value; }
         }
 
-        public List<GameObject> StrikethroughtObjects
+        public List<GameObject> StrikethroughObjects
         {
             get { return strikethroughObjects; }
             set { strikethroughObjects = value; }
@@ -1454,7 +1454,7 @@ namespace Solitaire
             {
                 if (Currencies[i].Type == CurrencyTypes.Coins)
                 {
-                    Currencies[i].Quantity = System.Convert.ToInt32(Currencies[i].Quantity * (MaxComboCollected > MiniMalComboSize ? 1f + ((Buffs.Contains(17) ? MaxComboCollected * 2 : MaxComboCollected) - MiniMalComboSize) / 10f : 1f)); 
+                    Currencies[i].Quantity = System.Convert.ToInt32(Currencies[i].Quantity * (MaxComboCollected > MinimalComboSize ? 1f + ((Buffs.Contains(17) ? MaxComboCollected * 2 : MaxComboCollected) - MinimalComboSize) / 10f : 1f)); 
                     currentWorldData.CoinsCollectedCount += Currencies[i].Quantity;
                 }
                 ProfilesController.Instance.CurrentProfile.AddCurrency(Currencies[i]);
@@ -1512,7 +1512,7 @@ namespace Solitaire
             return gameplayCard;
         }
 
-        public GameplayCard CreateCard(GameplayCardState cardState, bool isPlayable, bool isInDeck, bool applyForMainElementsObject, Vector3 overridePosion, Quaternion overrideRotation, bool overrideWildCardState)
+        public GameplayCard CreateCard(GameplayCardState cardState, bool isPlayable, bool isInDeck, bool applyForMainElementsObject, Vector3 overridePosition, Quaternion overrideRotation, bool overrideWildCardState)
         {
             GameObject cardObject = Instantiate(CardPrefab);
 
@@ -1534,7 +1534,7 @@ namespace Solitaire
                     Effects.Add(gameplayCard.Effect.Effect, new List<GameplayCardEffect> { gameplayCard.Effect });
                 }
             }
-            cardObject.transform.localPosition = overridePosion;
+            cardObject.transform.localPosition = overridePosition;
             if (applyForMainElementsObject)
             {
                 gameplayCard.MainElementsObject.transform.localRotation = overrideRotation;
@@ -2021,7 +2021,7 @@ namespace Solitaire
                     });
                     card.Enable();
                     ProfilesController.Instance.CurrentProfile.AddWildCardToCollectedWildCards(new GameplayCardState(card));
-                    ProfilesController.Instance.CurrentProfile.IncreaseColledctedWildCardsInLevelsCount(ProfilesController.Instance.CurrentProfile.CurrentWorld, ProfilesController.Instance.CurrentProfile.CurrentLevel);
+                    ProfilesController.Instance.CurrentProfile.IncreaseCollectedWildCardsInLevelsCount(ProfilesController.Instance.CurrentProfile.CurrentWorld, ProfilesController.Instance.CurrentProfile.CurrentLevel);
 
                     if (card.CurrencyMovingObject != null)
                     {
@@ -2124,13 +2124,13 @@ namespace Solitaire
                 }
                 else if (currentWorldObjective.Objectives[i].Type == ObjectiveTypes.MakeComboOf)
                 {
-                    List<int> temKeysList = new List<int>((IEnumerable<int>)worldData.DoneComboOfCount.Keys);
+                    List<int> comboSizes = new List<int>((IEnumerable<int>)worldData.DoneComboOfCount.Keys);
                     int newParameter = 0;
-                    for (int j = 0; j < temKeysList.Count; j++)
+                    for (int j = 0; j < comboSizes.Count; j++)
                     {
-                        if (temKeysList[j] >= currentWorldObjective.Objectives[i].ExtraParameter)
+                        if (comboSizes[j] >= currentWorldObjective.Objectives[i].ExtraParameter)
                         {
-                            newParameter += worldData.DoneComboOfCount[temKeysList[j]];
+                            newParameter += worldData.DoneComboOfCount[comboSizes[j]];
                         }
                     }
                     if (currentWorldObjective.Objectives[i].Achieved(newParameter, currentWorldObjective.Objectives[i].ExtraParameter))
@@ -2146,14 +2146,14 @@ namespace Solitaire
                     }
                 }
             }
-            if (ObjectiveAchivedCount != -1 && ObjectiveAchivedCount < achievedCount)
+            if (ObjectiveAchievedCount != -1 && ObjectiveAchievedCount < achievedCount)
             {
-                ObjectiveAchivedCount = achievedCount;
+                ObjectiveAchievedCount = achievedCount;
                 ObjectivePointObject.SetActive(true);
             }
             else
             {
-                ObjectiveAchivedCount = achievedCount;
+                ObjectiveAchievedCount = achievedCount;
             }
         }
 
@@ -2179,7 +2179,7 @@ namespace Solitaire
                 else
                 {
                     CompleteLevelButtonObject.SetActive(false);
-                    if (ComboCollected >= MiniMalComboSize)
+                    if (ComboCollected >= MinimalComboSize)
                     {
                         FinishComboButtonObject.SetActive(true);
                     }
@@ -2428,14 +2428,14 @@ namespace Solitaire
                         case 13:
                             return () =>
                             {
-                                ChangeAllWildCardsToJokcers();
+                                ChangeAllWildCardsToJokers();
                             };
                         case 14:
                             return null;
                         case 15:
                             return () =>
                             {
-                                MiniMalComboSize--;
+                                MinimalComboSize--;
                             };
                         case 16:
                             return null;
@@ -2901,7 +2901,7 @@ namespace Solitaire
                     tempCard.CardExtraSelectionBorderObject.SetActive(false);
                     tempCard.RemoveEffect(() =>
                     {
-                        tempCard.Rigibody.simulated = false;
+                        tempCard.Rigidbody.simulated = false;
                         for (int j = 0; j < tempCard.TopLyingCards.Count; j++)
                         {
                             tempCard.TopLyingCards[j].BottomLyingCards.Remove(tempCard);
@@ -2933,7 +2933,7 @@ namespace Solitaire
                     allCardsList[i].CardExtraSelectionBorderObject.SetActive(false);
                     allCardsList[i].RemoveEffect(() =>
                     {
-                        allCardsList[i].Rigibody.simulated = false;
+                        allCardsList[i].Rigidbody.simulated = false;
                         for (int j = 0; j < allCardsList[i].TopLyingCards.Count; j++)
                         {
                             allCardsList[i].TopLyingCards[j].BottomLyingCards.Remove(allCardsList[i]);
@@ -3008,7 +3008,7 @@ namespace Solitaire
             }
         }
 
-        private void ChangeAllWildCardsToJokcers()
+        private void ChangeAllWildCardsToJokers()
         {
             for (int i = 0; i < CardsOnThePlayingField.Count; i++)
             {
@@ -3093,7 +3093,7 @@ namespace Solitaire
             return tempCardsList;
         }
 
-        public List<GameplayCard> GetAllActiveCardsOnThePlayingFieldWihtoutEffects(List<CardEffects> effects)
+        public List<GameplayCard> GetAllActiveCardsOnThePlayingFieldWithoutEffects(List<CardEffects> effects)
         {
             List<GameplayCard> tempCardsList = new List<GameplayCard>();
             for (int i = 0; i < CardsOnThePlayingField.Count; i++)
@@ -3594,7 +3594,7 @@ namespace Solitaire
 
         public void ResetComboMultiplier()
         {
-            double tempValue = System.Math.Round(1f + ((Buffs.Contains(17) ? MaxComboCollected * 2 : MaxComboCollected) - MiniMalComboSize) / 10f, 1);
+            double tempValue = System.Math.Round(1f + ((Buffs.Contains(17) ? MaxComboCollected * 2 : MaxComboCollected) - MinimalComboSize) / 10f, 1);
             ComboMultiplierText.text = System.Math.Round(tempValue, 2).ToString().Replace(',', '.');
             if (!ComboMultiplierText.text.Contains("."))
             {
@@ -3644,7 +3644,7 @@ namespace Solitaire
             for (int i = 0; i < CardsOnThePlayingField.Count; i++)
             {
                 CardsOnThePlayingField[i].IsPlayable = true;
-                CardsOnThePlayingField[i].Rigibody.WakeUp();
+                CardsOnThePlayingField[i].Rigidbody.WakeUp();
             }
             InvokeGameplayEvent("Cards Handed Out");
             InitializeSkills();
@@ -3763,7 +3763,7 @@ namespace Solitaire
             {
                 yield return new WaitForSeconds(random.Next(15, 35));
                 CardTempEffects tempCardTempEffect = (CardTempEffects)Level.TempEffectsIDInLevel[random.Next(0, Level.TempEffectsIDInLevel.Count)];
-                List<GameplayCard> tempCards = GetAllActiveCardsOnThePlayingFieldWihtoutEffects(exceptionEffects);
+                List<GameplayCard> tempCards = GetAllActiveCardsOnThePlayingFieldWithoutEffects(exceptionEffects);
                 int currentCardIndex = 0;
                 try
                 {
@@ -4267,11 +4267,11 @@ namespace Solitaire
                         ObjectivesTexts[i].text = Localizator.GetText("world_objective_type_" + ((int)currentWorldObjective.Objectives[i].Type + 1) + "_txt") + " " + worldData.StarsCollectedCount.ToString() + "/" + currentWorldObjective.Objectives[i].Parameter.ToString();
                         if (currentWorldObjective.Objectives[i].Achieved(worldData.StarsCollectedCount))
                         {
-                            StrikethroughtObjects[i].gameObject.SetActive(true);
+                            StrikethroughObjects[i].gameObject.SetActive(true);
                         }
                         else
                         {
-                            StrikethroughtObjects[i].gameObject.SetActive(false);
+                            StrikethroughObjects[i].gameObject.SetActive(false);
                         }
                     }
                     else if (currentWorldObjective.Objectives[i].Type == ObjectiveTypes.CollectCoins)
@@ -4279,11 +4279,11 @@ namespace Solitaire
                         ObjectivesTexts[i].text = Localizator.GetText("world_objective_type_" + ((int)currentWorldObjective.Objectives[i].Type + 1) + "_txt") + " " + worldData.CoinsCollectedCount.ToString() + "/" + currentWorldObjective.Objectives[i].Parameter.ToString();
                         if (currentWorldObjective.Objectives[i].Achieved(worldData.CoinsCollectedCount))
                         {
-                            StrikethroughtObjects[i].gameObject.SetActive(true);
+                            StrikethroughObjects[i].gameObject.SetActive(true);
                         }
                         else
                         {
-                            StrikethroughtObjects[i].gameObject.SetActive(false);
+                            StrikethroughObjects[i].gameObject.SetActive(false);
                         }
                     }
                     else if (currentWorldObjective.Objectives[i].Type == ObjectiveTypes.FindItems)
@@ -4291,11 +4291,11 @@ namespace Solitaire
                         ObjectivesTexts[i].text = Localizator.GetText("world_objective_type_" + ((int)currentWorldObjective.Objectives[i].Type + 1) + "_txt") + " " + worldData.ItemsFoundCount.ToString() + "/" + currentWorldObjective.Objectives[i].Parameter.ToString();
                         if (currentWorldObjective.Objectives[i].Achieved(worldData.ItemsFoundCount))
                         {
-                            StrikethroughtObjects[i].gameObject.SetActive(true);
+                            StrikethroughObjects[i].gameObject.SetActive(true);
                         }
                         else
                         {
-                            StrikethroughtObjects[i].gameObject.SetActive(false);
+                            StrikethroughObjects[i].gameObject.SetActive(false);
                         }
                     }
                     else if (currentWorldObjective.Objectives[i].Type == ObjectiveTypes.MakeCombo)
@@ -4303,32 +4303,32 @@ namespace Solitaire
                         ObjectivesTexts[i].text = Localizator.GetText("world_objective_type_" + ((int)currentWorldObjective.Objectives[i].Type + 1) + "_txt") + " " + worldData.DoneComboCount.ToString() + "/" + currentWorldObjective.Objectives[i].Parameter.ToString();
                         if (currentWorldObjective.Objectives[i].Achieved(worldData.DoneComboCount))
                         {
-                            StrikethroughtObjects[i].gameObject.SetActive(true);
+                            StrikethroughObjects[i].gameObject.SetActive(true);
                         }
                         else
                         {
-                            StrikethroughtObjects[i].gameObject.SetActive(false);
+                            StrikethroughObjects[i].gameObject.SetActive(false);
                         }
                     }
                     else if (currentWorldObjective.Objectives[i].Type == ObjectiveTypes.MakeComboOf)
                     {
-                        List<int> temKeysList = new List<int>((IEnumerable < int>)worldData.DoneComboOfCount.Keys);
+                        List<int> comboSizes = new List<int>((IEnumerable < int>)worldData.DoneComboOfCount.Keys);
                         int newParameter = 0;
-                        for (int j = 0; j < temKeysList.Count; j++)
+                        for (int j = 0; j < comboSizes.Count; j++)
                         {
-                            if (temKeysList[j] >= currentWorldObjective.Objectives[i].ExtraParameter)
+                            if (comboSizes[j] >= currentWorldObjective.Objectives[i].ExtraParameter)
                             {
-                                newParameter += worldData.DoneComboOfCount[temKeysList[j]];
+                                newParameter += worldData.DoneComboOfCount[comboSizes[j]];
                             }
                         }
                         ObjectivesTexts[i].text = Localizator.GetRegexText("world_objective_type_" + ((int)currentWorldObjective.Objectives[i].Type + 1) + "_txt", "%s", currentWorldObjective.Objectives[i].ExtraParameter.ToString()) + " " + newParameter.ToString() + "/" + currentWorldObjective.Objectives[i].Parameter.ToString();
                         if (currentWorldObjective.Objectives[i].Achieved(newParameter, currentWorldObjective.Objectives[i].ExtraParameter))
                         {
-                            StrikethroughtObjects[i].gameObject.SetActive(true);
+                            StrikethroughObjects[i].gameObject.SetActive(true);
                         }
                         else
                         {
-                            StrikethroughtObjects[i].gameObject.SetActive(false);
+                            StrikethroughObjects[i].gameObject.SetActive(false);
                         }
                     }
                     else if (currentWorldObjective.Objectives[i].Type == ObjectiveTypes.UseSkills)
@@ -4336,11 +4336,11 @@ namespace Solitaire
                         ObjectivesTexts[i].text = Localizator.GetText("world_objective_type_" + ((int)currentWorldObjective.Objectives[i].Type + 1) + "_txt") + " " + worldData.SkillsUsedCount.ToString() + "/" + currentWorldObjective.Objectives[i].Parameter.ToString();
                         if (currentWorldObjective.Objectives[i].Achieved(worldData.SkillsUsedCount))
                         {
-                            StrikethroughtObjects[i].gameObject.SetActive(true);
+                            StrikethroughObjects[i].gameObject.SetActive(true);
                         }
                         else
                         {
-                            StrikethroughtObjects[i].gameObject.SetActive(false);
+                            StrikethroughObjects[i].gameObject.SetActive(false);
                         }
                     }
                 }

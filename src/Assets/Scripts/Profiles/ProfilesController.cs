@@ -81,7 +81,7 @@ namespace Solitaire
             }
             for (int i = 0; i < Game.Instance.SkillsData.Count; i++)
             {
-                profile.SkillsCooldonwTime.Add(0);
+                profile.SkillsCooldownTime.Add(0);
             }
             for (int i = 0; i < ComicsIds.Count; i++)
             {

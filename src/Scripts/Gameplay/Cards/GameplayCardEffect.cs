@@ -142,7 +142,7 @@ namespace Solitaire
 					CreateCoins();
 					break;
 				case CardEffects.Dublicat:
-					CreateDublicat();
+					CreateDuplicate();
 					break;
 				case CardEffects.Unblock:
 					UnlockBlockCards();
@@ -174,7 +174,7 @@ namespace Solitaire
 				() => GameplayController.Instance.AddCurrency(currency.CurrentCurrency));
 		}
 
-		private void CreateDublicat()
+		private void CreateDuplicate()
 		{
 			GameplayCard card = GameplayController.Instance.CreateCard(CardOwner.transform.localPosition, CardOwner.transform.localRotation, CardOwner.Suit, CardOwner.Value, CardOwner.IsStatic, CardOwner.IsWildCard, CardOwner.IsActive, CardOwner.Layer, false, false, false, CardEffects.Blank, 0);
 			for (int i = 0; i < CardOwner.BottomLyingCards.Count; i++)
