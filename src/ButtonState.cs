@@ -141,9 +141,9 @@ namespace Solitaire
                 }
                 else
                 {
-                    if (gameObject.transform.localScale != new Vector3(1f, 1f, 1f))
+                    if (gameObject.transform.localScale != Vector3.one)
                     {
-                        gameObject.transform.localScale = Vector3.MoveTowards(gameObject.transform.localScale, new Vector3(1f, 1f, 1f), 0.01f);
+                        gameObject.transform.localScale = Vector3.MoveTowards(gameObject.transform.localScale, Vector3.one, 0.01f);
                     }
                     else
                     {

@@ -61,7 +61,7 @@ namespace Solitaire
 
             if (Input.GetKeyDown(KeyCode.KeypadPlus) == true)
             {
-                for (int i = 0; i < 21; i++)
+                for (int i = 0; i < (int)CurrencyTypes.EnumCount; i++)
                 {
                     ProfilesController.Instance.CurrentProfile.AddCurrency((CurrencyTypes)i, 500);
                 }

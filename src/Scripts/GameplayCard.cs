@@ -138,7 +138,7 @@ namespace Solitaire
             CardTempEffects tempEffect = CardTempEffects.Blank)
         {
             Suit = suit;
-            Value = Convert.ToInt32(value) == 0 && !isWildCard ? CardValues.Ace : value;
+            Value = value == CardValues.Joker && !isWildCard ? CardValues.Ace : value;
             IsStatic = isStatic;
             IsWildCard = isWildCard;
             IsActive = isActive;
@@ -169,7 +169,7 @@ namespace Solitaire
             CardTempEffects tempEffect = CardTempEffects.Blank)
         {
             Suit = suit;
-            Value = Convert.ToInt32(value) == 0 && !isWildCard ? CardValues.Ace : value;
+            Value = value == CardValues.Joker && !isWildCard ? CardValues.Ace : value;
             IsStatic = isStatic;
             IsWildCard = isWildCard;
             IsActive = isActive;
@@ -561,16 +561,15 @@ namespace Solitaire
             }
 
             Vector3 tempBasePosition = transform.localPosition;
-            Vector3 tempTargetPosition = new Vector3(position.x, position.y, position.z);
             float currentMoveTime = 0;
 
-            while (transform.localPosition != tempTargetPosition)
+            while (transform.localPosition != position)
             {
                 if (Rigidbody.simulated)
                 {
                     Rigidbody.simulated = false;
                 }
-                transform.localPosition = Vector3.Lerp(tempBasePosition, tempTargetPosition, currentMoveTime / time);
+                transform.localPosition = Vector3.Lerp(tempBasePosition, position, currentMoveTime / time);
                 currentMoveTime += Time.deltaTime;
                 yield return null;
             }
@@ -593,7 +592,7 @@ namespace Solitaire
             for (int i = 0; i < position.Length; i++)
             {
                 Vector3 tempBasePosition = transform.localPosition;
-                Vector3 tempTargetPosition = new Vector3(position[i].x, position[i].y, position[i].z);
+                Vector3 tempTargetPosition = position[i];
                 float currentMoveTime = 0;
 
                 while (transform.localPosition != tempTargetPosition)
@@ -631,18 +630,17 @@ namespace Solitaire
             }
 
             Vector3 tempBasePosition = transform.localPosition;
-            Vector3 tempTargetPosition = new Vector3(position.x, position.y, position.z);
             float currentMoveTime = 0;
 
             yield return new WaitForSeconds(delay);
 
-            while (transform.localPosition != tempTargetPosition)
+            while (transform.localPosition != position)
             {
                 if (Rigidbody.simulated)
                 {
                     Rigidbody.simulated = false;
                 }
-                transform.localPosition = Vector3.Lerp(tempBasePosition, tempTargetPosition, currentMoveTime / time);
+                transform.localPosition = Vector3.Lerp(tempBasePosition, position, currentMoveTime / time);
                 currentMoveTime += Time.deltaTime;
                 yield return null;
             }
@@ -691,16 +689,15 @@ namespace Solitaire
         {
             IsMove = true;
 
-            Quaternion tempTargetRotation = rotation;
             float currentTime = 0;
 
-            while (transform.rotation.eulerAngles != tempTargetRotation.eulerAngles)
+            while (transform.rotation.eulerAngles != rotation.eulerAngles)
             {
                 if (Rigidbody.simulated)
                 {
                     Rigidbody.simulated = false;
                 }
-                transform.rotation = Quaternion.Lerp(transform.rotation, tempTargetRotation, currentTime / time);
+                transform.rotation = Quaternion.Lerp(transform.rotation, rotation, currentTime / time);
                 currentTime += Time.deltaTime;
                 yield return null;
             }

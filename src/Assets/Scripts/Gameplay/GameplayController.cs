@@ -1169,7 +1169,7 @@ namespace Solitaire
 
             for (int i = 0; i < Level.CardsStates.Count; i++)
             {
-                CardsOnThePlayingField.Add(CreateCard(Level.CardsStates[i], false, false, true, GetRandomCardPosition(), Level.CardsStates[i].IsWildCard ? Quaternion.Euler(new Vector3(0f, 0f, 0f)) : Quaternion.Euler(Vector3.up * 180f), exceptionWildCardCount > 0 ? Level.CardsStates[i].IsWildCard : false));
+                CardsOnThePlayingField.Add(CreateCard(Level.CardsStates[i], false, false, true, GetRandomCardPosition(), Level.CardsStates[i].IsWildCard ? Quaternion.Euler(Vector3.zero) : Quaternion.Euler(Vector3.up * 180f), exceptionWildCardCount > 0 ? Level.CardsStates[i].IsWildCard : false));
                 if (Level.CardsStates[i].IsWildCard)
                 {
                     exceptionWildCardCount--;
@@ -1190,7 +1190,7 @@ namespace Solitaire
             for (int i = 0; i < ProfilesController.Instance.CurrentProfile.CollectedWildCards.Count; i++)
             {
                 ProfilesController.Instance.CurrentProfile.CollectedWildCards[i].IsActive = true;
-                GameplayCard wildCard = CreateCard(ProfilesController.Instance.CurrentProfile.CollectedWildCards[i], true, false, true, CollectedWildCardPosition + new Vector3(25 * CardsInWildDeck.Count, 0, -0.2f * CardsInWildDeck.Count), Quaternion.Euler(new Vector3(0f, 0f, 0f)),
+                GameplayCard wildCard = CreateCard(ProfilesController.Instance.CurrentProfile.CollectedWildCards[i], true, false, true, CollectedWildCardPosition + new Vector3(25 * CardsInWildDeck.Count, 0, -0.2f * CardsInWildDeck.Count), Quaternion.Euler(Vector3.zero),
                    true);
                 wildCard.Layer = CardsInWildDeck.Count;
                 if (Debuffs.Contains(10))
@@ -1215,9 +1215,9 @@ namespace Solitaire
             for (int i = 0; i < currentDeckCount; i++)
             {
                 List<GameplayCardState> tempList = new List<GameplayCardState>();
-                for (int j = 0; j < 4; j++)
+                for (int j = 0; j < (int)CardSuits.EnumCount; j++)
                 {
-                    for (int g = 1; g <= 13; g++)
+                    for (int g = (int)CardValues.Ace; g <= (int)CardValues.King; g++)
                     {
                         
                         if (staticCards.ContainsKey((CardSuits)j))
@@ -1557,7 +1557,7 @@ namespace Solitaire
 
             for (int i = 0; i < ProfilesController.Instance.CurrentProfile.CollectedWildCards.Count; i++)
             {
-                GameplayCard gameplayCard = CreateCard(ProfilesController.Instance.CurrentProfile.CollectedWildCards[i], true, false, true, CollectedWildCardPosition + new Vector3(25 * CardsInWildDeck.Count, 0, -0.2f * CardsInWildDeck.Count), Quaternion.Euler(new Vector3(0f, 0f, 0f)),
+                GameplayCard gameplayCard = CreateCard(ProfilesController.Instance.CurrentProfile.CollectedWildCards[i], true, false, true, CollectedWildCardPosition + new Vector3(25 * CardsInWildDeck.Count, 0, -0.2f * CardsInWildDeck.Count), Quaternion.Euler(Vector3.zero),
                    true);
                 gameplayCard.Layer = CardsInWildDeck.Count;
                 CardsInWildDeck.Add(gameplayCard);
@@ -1841,7 +1841,7 @@ namespace Solitaire
                             card.PlayAnimation("Rotate");
                         }
                         card.CurrencyMovingObject.MainSpriteRenderer.sortingOrder = 4;
-                        card.CurrencyMovingObject.MoveTo(card.CurrencyMovingObject.BufferFinishPosition, 1f, new Vector3(1, 1, 1), Vector2.one * 40f, () =>
+                        card.CurrencyMovingObject.MoveTo(card.CurrencyMovingObject.BufferFinishPosition, 1f, Vector3.one, Vector2.one * 40f, () =>
                         {
                             AddCurrency(card.CurrencyMovingObject.CurrentCurrency);
                             InvokeGameplayEvent("Resource Collected");
@@ -1903,7 +1903,7 @@ namespace Solitaire
                     if (card.CurrencyMovingObject != null)
                     {
                         card.CurrencyMovingObject.MainSpriteRenderer.sortingOrder = 4;
-                        card.CurrencyMovingObject.MoveTo(card.CurrencyMovingObject.BufferFinishPosition, 1f, new Vector3(1, 1, 1), Vector2.one * 40f, () =>
+                        card.CurrencyMovingObject.MoveTo(card.CurrencyMovingObject.BufferFinishPosition, 1f, Vector3.one, Vector2.one * 40f, () =>
                         {
                             AddCurrency(card.CurrencyMovingObject.CurrentCurrency);
                             InvokeGameplayEvent("Resource Collected");
@@ -1945,7 +1945,7 @@ namespace Solitaire
                             card.Enable();
                             card.IsInDeck = false;
                             card.CurrencyMovingObject.MainSpriteRenderer.sortingOrder = 4;
-                            card.CurrencyMovingObject.MoveTo(card.CurrencyMovingObject.BufferFinishPosition, 1f, new Vector3(1, 1, 1), Vector2.one * 40f, () =>
+                            card.CurrencyMovingObject.MoveTo(card.CurrencyMovingObject.BufferFinishPosition, 1f, Vector3.one, Vector2.one * 40f, () =>
                             {
                                 AddCurrency(card.CurrencyMovingObject.CurrentCurrency);
                                 InvokeGameplayEvent("Resource Collected");
@@ -1980,7 +1980,7 @@ namespace Solitaire
                         if (card.CurrencyMovingObject != null)
                         {
                             card.CurrencyMovingObject.MainSpriteRenderer.sortingOrder = 4;
-                            card.CurrencyMovingObject.MoveTo(card.CurrencyMovingObject.BufferFinishPosition, 1f, new Vector3(1, 1, 1), Vector2.one * 40f, () =>
+                            card.CurrencyMovingObject.MoveTo(card.CurrencyMovingObject.BufferFinishPosition, 1f, Vector3.one, Vector2.one * 40f, () =>
                             {
                                 AddCurrency(card.CurrencyMovingObject.CurrentCurrency);
                                 InvokeGameplayEvent("Resource Collected");
@@ -2026,7 +2026,7 @@ namespace Solitaire
                     if (card.CurrencyMovingObject != null)
                     {
                         card.CurrencyMovingObject.MainSpriteRenderer.sortingOrder = 4;
-                        card.CurrencyMovingObject.MoveTo(card.CurrencyMovingObject.BufferFinishPosition, 1f, new Vector3(1, 1, 1), Vector2.one * 40f, () =>
+                        card.CurrencyMovingObject.MoveTo(card.CurrencyMovingObject.BufferFinishPosition, 1f, Vector3.one, Vector2.one * 40f, () =>
                         {
                             AddCurrency(card.CurrencyMovingObject.CurrentCurrency);
                             InvokeGameplayEvent("Resource Collected");
@@ -2124,7 +2124,7 @@ namespace Solitaire
                 }
                 else if (currentWorldObjective.Objectives[i].Type == ObjectiveTypes.MakeComboOf)
                 {
-                    List<int> comboSizes = new List<int>((IEnumerable<int>)worldData.DoneComboOfCount.Keys);
+                    List<int> comboSizes = new List<int>(worldData.DoneComboOfCount.Keys);
                     int newParameter = 0;
                     for (int j = 0; j < comboSizes.Count; j++)
                     {
@@ -2765,7 +2765,7 @@ namespace Solitaire
             if (card.CurrencyMovingObject != null)
             {
                 card.CurrencyMovingObject.MainSpriteRenderer.sortingOrder = 4;
-                card.CurrencyMovingObject.MoveTo(card.CurrencyMovingObject.BufferFinishPosition, 1f, new Vector3(1, 1, 1), Vector2.one * 40f, () =>
+                card.CurrencyMovingObject.MoveTo(card.CurrencyMovingObject.BufferFinishPosition, 1f, Vector3.one, Vector2.one * 40f, () =>
                 {
                     AddCurrency(card.CurrencyMovingObject.CurrentCurrency);
                     InvokeGameplayEvent("Resource Collected");
@@ -3026,8 +3026,8 @@ namespace Solitaire
             {
                 GameplayCard card = CreateCard(DeckCardPosition + deckCardSpacing * CardsInDeck.Count, Quaternion.Euler(Vector3.up * 180f), CardSuits.Clubs, CardValues.Ace, false, false, false, CardsInDeck.Count, false, true, true,
                 CardEffects.Blank, 0, CardEffects.Blank, 0);
-                card.Suit = (CardSuits)UnityEngine.Random.Range(0, 4);
-                card.Value = (CardValues)UnityEngine.Random.Range(1, 14);
+                card.Suit = (CardSuits)UnityEngine.Random.Range(0, (int)CardSuits.EnumCount);
+                card.Value = (CardValues)UnityEngine.Random.Range((int)CardValues.Ace, (int)CardValues.EnumCount);
                 card.PlayAnimation("Effective Emergence Deactive");
                 CardsInDeck.Add(card);
             }
@@ -3046,7 +3046,7 @@ namespace Solitaire
             for (int i = 0; i < cardCount; i++)
             {
                 GameplayCard gameplayCard = tempCardsList[UnityEngine.Random.Range(0, tempCardsList.Count)];
-                GameplayCard card = CreateCard(gameplayCard.transform.localPosition + Vector3.down * 25, gameplayCard.transform.localRotation, (CardSuits)UnityEngine.Random.Range(0, 4), (CardValues)UnityEngine.Random.Range(1, 14), gameplayCard.IsStatic, gameplayCard.IsWildCard, gameplayCard.IsActive, gameplayCard.Layer + 1, false, false, false,
+                GameplayCard card = CreateCard(gameplayCard.transform.localPosition + Vector3.down * 25, gameplayCard.transform.localRotation, (CardSuits)UnityEngine.Random.Range(0, (int)CardSuits.EnumCount), (CardValues)UnityEngine.Random.Range((int)CardValues.Ace, (int)CardValues.EnumCount), gameplayCard.IsStatic, gameplayCard.IsWildCard, gameplayCard.IsActive, gameplayCard.Layer + 1, false, false, false,
                 CardEffects.Blank, 0, CardEffects.Blank, 0);
                 gameplayCard.TopLyingCards.Add(card);
                 card.IsPlayable = true;
@@ -3119,13 +3119,13 @@ namespace Solitaire
         public CardValues GetAvailableCardValue(CardValues value)
         {
             int arg = (int)value + (UnityEngine.Random.Range(0, 2) % 2 == 0 ? 1 : -1);
-            if (arg <= 0)
+            if (arg <= (int)CardValues.Joker)
             {
-                arg = 2;
+                arg = (int)CardValues.Two;
             }
-            else if (arg >= 14)
+            else if (arg >= (int)CardValues.EnumCount)
             {
-                arg = 1;
+                arg = (int)CardValues.Ace;
             }
             return (CardValues)arg;
         }
@@ -3134,13 +3134,13 @@ namespace Solitaire
         {
             List<GameplayCard> cards = GetAllActiveCardsOnThePlayingField();
             int arg = (int)cards[UnityEngine.Random.Range(0, cards.Count)].Value + (UnityEngine.Random.Range(0, 2) % 2 == 0 ? 1 : -1);
-            if (arg <= 0)
+            if (arg <= (int)CardValues.Joker)
             {
-                arg = 2;
+                arg = (int)CardValues.Two;
             }
-            else if (arg >= 14)
+            else if (arg >= (int)CardValues.EnumCount)
             {
-                arg = 1;
+                arg = (int)CardValues.Ace;
             }
             return (CardValues)arg;
         }
@@ -3711,14 +3711,14 @@ namespace Solitaire
                         currentCurrencyMovingObject.PlayAnimation("Emergence");
                         if (i != CardsInDeck.Count - 1)
                         {
-                            currentCurrencyMovingObject.MoveTo(currentCurrencyMovingObject.BufferFinishPosition, 1f, new Vector3(1, 1, 1), Vector2.one * 40f, () =>
+                            currentCurrencyMovingObject.MoveTo(currentCurrencyMovingObject.BufferFinishPosition, 1f, Vector3.one, Vector2.one * 40f, () =>
                             {
                                 AddCurrency(currentCurrencyMovingObject.CurrentCurrency);
                             });
                         }
                         else
                         {
-                            currentCurrencyMovingObject.MoveTo(currentCurrencyMovingObject.BufferFinishPosition, 1f, new Vector3(1, 1, 1), Vector2.one * 40f, () =>
+                            currentCurrencyMovingObject.MoveTo(currentCurrencyMovingObject.BufferFinishPosition, 1f, Vector3.one, Vector2.one * 40f, () =>
                             {
                                 AddCurrency(currentCurrencyMovingObject.CurrentCurrency);
                                 UIBlockerObject.SetActive(false);
@@ -4226,7 +4226,7 @@ namespace Solitaire
         {
             if (value)
             {
-                Cursor.SetCursor(Resources.Load<Texture2D>("Cursor"), Vector2.zero, CursorMode.Auto); ;
+                Cursor.SetCursor(Resources.Load<Texture2D>("Cursor"), Vector2.zero, CursorMode.Auto);
             }
             else
             {
@@ -4312,7 +4312,7 @@ namespace Solitaire
                     }
                     else if (currentWorldObjective.Objectives[i].Type == ObjectiveTypes.MakeComboOf)
                     {
-                        List<int> comboSizes = new List<int>((IEnumerable < int>)worldData.DoneComboOfCount.Keys);
+                        List<int> comboSizes = new List<int>(worldData.DoneComboOfCount.Keys);
                         int newParameter = 0;
                         for (int j = 0; j < comboSizes.Count; j++)
                         {

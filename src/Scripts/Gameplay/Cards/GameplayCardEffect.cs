@@ -88,7 +88,7 @@ namespace Solitaire
 		{
 			Sprite cardEffectSprite;
 			if (Effect == CardEffects.Dublicat || Effect == CardEffects.Block || Effect == CardEffects.Unblock || Effect == CardEffects.Burn)
-				cardEffectSprite = Resources.Load<Sprite>("Textures/Cards/Cards Effects/Card Effect " + ((int)Effect).ToString() + " Type " + ((int)(((ProfilesController.Instance.CurrentProfile.CurrentLevel - 1) / Game.Instance.LevelInWorldCount) + 1)).ToString());
+				cardEffectSprite = Resources.Load<Sprite>("Textures/Cards/Cards Effects/Card Effect " + ((int)Effect).ToString() + " Type " + (((ProfilesController.Instance.CurrentProfile.CurrentLevel - 1) / Game.Instance.LevelInWorldCount) + 1).ToString());
 			else
 				cardEffectSprite = Resources.Load<Sprite>("Textures/Cards/Cards Effects/Card Effect " + ((int)Effect).ToString());
 			CardEffectSpriteRendererBack.sprite = cardEffectSprite;
@@ -209,7 +209,7 @@ namespace Solitaire
 
 				if(cardParent != null)
 				{
-					GameplayCard card = GameplayController.Instance.CreateCard(cardParent.transform.localPosition + Vector3.down * 25, cardParent.transform.localRotation, (CardSuits)Random.Range(0, 4), (CardValues)Random.Range(1, 14), cardParent.IsStatic, cardParent.IsWildCard, cardParent.IsActive, cardParent.Layer + 1, false, false, false, CardEffects.Blank, 0);
+					GameplayCard card = GameplayController.Instance.CreateCard(cardParent.transform.localPosition + Vector3.down * 25, cardParent.transform.localRotation, (CardSuits)Random.Range(0, (int)CardSuits.EnumCount), (CardValues)Random.Range((int)CardValues.Ace, (int)CardValues.EnumCount), cardParent.IsStatic, cardParent.IsWildCard, cardParent.IsActive, cardParent.Layer + 1, false, false, false, CardEffects.Blank, 0);
 					cardParent.TopLyingCards.Add(card);
 					cardParent.IsActive = false;
 					card.IsPlayable = true;

@@ -108,7 +108,7 @@ namespace Solitaire
 
 		private void CreateDeckCards(int cardCount)
 		{
-			Vector3 cardChange = GameplayController.Instance.DeckSize / (float)GameplayController.Instance.Level.CardsInDeckCount;
+			Vector3 cardChange = GameplayController.Instance.DeckSize / GameplayController.Instance.Level.CardsInDeckCount;
 
 			if (GameplayController.Instance.Buffs.Contains(12))
 				cardCount *= 2;
@@ -116,8 +116,8 @@ namespace Solitaire
 			for(int i = 0; i < cardCount; i++)
 			{
 				GameplayCard card = GameplayController.Instance.CreateCard(GameplayController.Instance.DeckCardPosition + cardChange * GameplayController.Instance.CardsInDeck.Count, Quaternion.Euler(Vector3.up * 180), CardSuits.Clubs, CardValues.Ace, false, false, false, GameplayController.Instance.CardsInDeck.Count, false, true, true, CardEffects.Blank, 0);
-				card.Suit = (CardSuits)Random.Range(0, 4);
-				card.Value = (CardValues)Random.Range(1, 14);
+				card.Suit = (CardSuits)Random.Range(0, (int)CardSuits.EnumCount);
+				card.Value = (CardValues)Random.Range((int)CardValues.Ace, (int)CardValues.EnumCount);
 				card.PlayAnimation("Effective Emergence Deactive");
 
 				GameplayController.Instance.CardsInDeck.Add(card);
