@@ -373,11 +373,11 @@ namespace Solitaire
 
         public bool IsWorldComplete(int id)
         {
-            WorldData state = GetWorldData(id);
+            WorldData worldData = GetWorldData(id);
 
-            for (int i = 0; i < state.LevelsData.Count; i++)
+            for (int i = 0; i < worldData.LevelsData.Count; i++)
             {
-                if (state.LevelsData[i].StarsCount <= 0)
+                if (worldData.LevelsData[i].StarsCount <= 0)
                 {
                     return false;
                 }

@@ -1134,8 +1134,8 @@ namespace Solitaire
             }
 
             Vector3 deckCardSpacing = DeckSize / Level.CardsInDeckCount; 
-            int requiredDeckCount = Level.CardsInDeckCount + Level.CardsStates.Count;
-            int currentDeckCount = requiredDeckCount % 52 == 0 ? requiredDeckCount / 52 : requiredDeckCount / 52 + 1;
+            int requiredCardsCount = Level.CardsInDeckCount + Level.CardsStates.Count;
+            int currentDeckCount = requiredCardsCount % 52 == 0 ? requiredCardsCount / 52 : requiredCardsCount / 52 + 1;
             int wildCardCount = 0; 
             int exceptionWildCardCount = 0;
             int tempCardCounter = 0;
