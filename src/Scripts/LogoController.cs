@@ -90,7 +90,7 @@ namespace Solitaire
                         {
                             yield return www;
 
-                            CurrentLogo = Sprite.Create(www.texture, new Rect(0f, 0f, www.texture.width, www.texture.height), new Vector2(0f, 0f), 10f);
+                            CurrentLogo = Sprite.Create(www.texture, new Rect(0f, 0f, www.texture.width, www.texture.height), Vector2.zero, 10f);
 
                             CurrentImage.sprite = CurrentLogo;
                         }
